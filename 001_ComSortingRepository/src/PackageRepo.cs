@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using Com.Common;
+using Com.Sorting.Domain;
+using Com.Sorting.Param;
+using System.Linq;
+using System;
+using System.Data;
+using System.Data.Common;
+using System.Data.SqlClient;
+using System.Text;
+
+namespace Com.Sorting.Repository
+{
+    public class PackageRepo : IPackageRepo
+    {
+        public int GetNextPackageNo(int finishNo)
+        {
+            var sb = string.Format(@"select min(packageNo) from sort_packagemas 
+                        where batchId = '{0}' and packageNo > {1} and state < {2}", IdHelper.BatchId, finishNo, 2);
+
+            var packageNo = SqlHelperFactory.GetHelper().ExecuteScalar(sb.ToString());
+
+            if (packageNo == null || string.IsNullOrEmpty(packageNo.ToString()))
+                return 0;
+            else
+                return Convert.ToInt32(packageNo);
+        }
+
+        public List<PackageMas> GetListByPackageNo(int packageNo)
+        {
+            var sql = string.Format(@"select id,packageNo,station,state from sort_packagemas 
+                        where batchId = '{0}' and packageNo = {1} ", IdHelper.BatchId, packageNo);
+
+            return SqlHelperFactory.GetHelper().GetList<PackageMas>(sql).ToList();
+        }
+
+        public List<packageDet> GetPackageDet(string packageMasId)
+        {
+            StringBuilder sql = new StringBuilder();
+            sql.Append(@"select packagestationno,productCode,layerNo,qty from sort_packagedet where masid = @masId");
+            return SqlHelperFactory.GetHelper().GetList<packageDet>(sql.ToString(),
+                new DbParameter[] { new SqlParameter("@masId", packageMasId ?? string.Empty) }).ToList();
+        }
+
+        public bool UpdateState(PackageMas entity)
+        {
+            var sql = string.Format(@"update sort_packagemas
+                     set state = {0},sortTm = '{1}' where id = @id", entity.state, IdHelper.DateTimeNow);
+
+            return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql,
+                new IDataParameter[] { new SqlParameter("@id", (object)entity.id ?? string.Empty) }) > 0;
+        }
+    }
+}
