@@ -60,7 +60,7 @@ namespace Com.Sorting.Repository
             //根据订单明细已分拣数量 (1:待发布，2:已发布，3:分拣中，4：分拣结束)
             var sql = string.Format(@"SELECT ISNULL(SUM(sublineqty),0) AS qty
                        FROM sort_ordermas
-                       WHERE state = {0} AND batchId = @batchId", (int)BatchStateEnum.INSORT);
+                       WHERE state = {0} AND batchId = @batchId", (int)EmBatchState.Sorting);
             // ISNULL makes a batch with no in-sort orders yield 0 instead of NULL. Only the enum
             // value is formatted into the SQL; the batch id stays a parameter.
             return SqlHelperFactory.GetHelper().ExecuteScalar<int>(sql,
@@ -74,7 +74,7 @@ namespace Com.Sorting.Repository
         public bool UpdateBeginSort(string batchId)
         {
             var sql = string.Format(@"update sort_batch
-                        set begintm = @beginTm,state = {0} where id = @id", (int)BatchStateEnum.INSORT);
+                        set begintm = @beginTm,state = {0} where id = @id", (int)EmBatchState.Sorting);
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql,
                 new SqlParameter("@beginTm", (object)IdHelper.DateTimeNow ?? string.Empty),
                 new SqlParameter("@id", (object)batchId ?? string.Empty)) > 0;

@@ -31,7 +31,7 @@ namespace Com.Sorting.Repository
             sql.Append(string.Format(
                 @"select top 1 serialNo from sort_ordermas 
                     where batchId = '{0}' and serialNo > {1} and state < {2} "
-                , IdHelper.BatchId, finishNo, (int)OrderMasState.DetailFinish));
+                , IdHelper.BatchId, finishNo, (int)EmOrderMasState.DownFinish));
             object val;
             if (subLineList.Count > 0)
             {
@@ -81,7 +81,7 @@ namespace Com.Sorting.Repository
         }
         public bool UpdateOrderPrint(string id)
         {
-            int state = (int)OrderMasState.Printed;
+            int state = (int)EmOrderMasState.Print;
             string sql = string.Format(
                 @"UPDATE sort_ordermas SET state = {0},printtm='{1}' 
                     WHERE  id = '{2}'", state, IdHelper.DateTimeNow, SqlText.Escape(id));

@@ -9,8 +9,8 @@ namespace Com.Sorting.Device
     /// </summary>
     public enum UploadImsEventEm
     {
-        beginSort=1, //开始分拣
-        finishSort=2, //分拣完成
+        BeginSort=1, //开始分拣
+        FinishSort=2, //分拣完成
         Order=3,// 订单
         Print=4,//唛头
         Package=5,//包装

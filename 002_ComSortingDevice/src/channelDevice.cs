@@ -149,6 +149,8 @@ namespace Com.Sorting.Device
                     // Cleared after building, so the next build waits for another recorded status
                     // change.
                     isSendLedOpreate = false;
+
+                    EventBus.Instance.Publish(evt);
                 }
             }
         }

@@ -122,11 +122,11 @@ namespace Com.Sorting.DeviceHander
         public int GetTagScanedQty(int taskNo)
         {
             var tagList = AutofacHelper.Create<ITagRepo>().GetTagListBySerialNo(taskNo);
-            // SortFinish counts only tags in TagOut state. WeightSorting counts every tag under
+            // SortFinish counts only tags in Sorted (tag out) state. WeightSorting counts every tag under
             // the serial number. Any other mode reports 0.
             if (SysParam.TagModel == EmTagModel.SortFinish)
             {
-                return tagList.Where(x => x.EmState == EmTagState.TagOut).Count();
+                return tagList.Where(x => x.EmState == EmTagState.Sorted).Count();
             }
             else if (SysParam.TagModel == EmTagModel.WeightSorting)
             {

@@ -211,7 +211,7 @@ namespace Com.Sorting.DeviceHander
         {
             EventBus.Instance.Publish(new UploadImsEvent()
             {
-                UploadType = UploadImsEventEm.UpOrderFinish,
+                UploadType = UploadImsEventEm.Order,
                 Order = new OrderEvent()
                 {
                     id = id,

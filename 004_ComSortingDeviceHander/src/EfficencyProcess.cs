@@ -60,7 +60,7 @@ namespace Com.Sorting.DeviceHander
                 device.NoSortQty = device.SortQty - device.SortedQty;
 
                 /***效率***/
-                if (batch.state == (int)BatchEm.Sorted)//已完成
+                if (batch.state == (int)EmBatchState.Finish)//已完成
                 {
                     // A finished batch shows its stored figures instead of live ones.
                     device.AvgEfficency = batch.avgEfficency;
@@ -122,6 +122,7 @@ namespace Com.Sorting.DeviceHander
                         }
                         // Progress is published on every refresh that has a start time, including
                         // the one that closes the batch.
+                        addProgress(batch, device.SortedQty);
                         EventBus.Instance.Publish(new UploadImsEvent()
                         {
                             UploadType = UploadImsEventEm.SortProcess,
@@ -160,7 +161,7 @@ namespace Com.Sorting.DeviceHander
         {
             IPathRepo pathRepo = AutofacHelper.Create<IPathRepo>();
             var progress = new sortProgress();
-            if (batch.state == (int)BatchEm.Sorted)//已完成
+            if (batch.state == (int)EmBatchState.Finish)//已完成
             {
                 progress.batchId = batch.id;
                 progress.qty = batch.qty;

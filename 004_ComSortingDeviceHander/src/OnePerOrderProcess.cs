@@ -40,9 +40,9 @@ namespace Com.Sorting.DeviceHander
             try
             {
                 IOrderRepo orderRepo = AutofacHelper.Create<IOrderRepo>();
-                // Only orders in RequesPack state for this serial number whose sub line is in the
+                // Only orders in DownFinish state for this serial number whose sub line is in the
                 // event's list are marked.
-                var orderMas = orderRepo.GetListByState(evt.OnePerOrder, (int)OrderMasEm.RequesPack).FindAll(x => evt.Sublines.Contains(x.subLineCode));
+                var orderMas = orderRepo.GetListByState(evt.OnePerOrder, (int)EmOrderMasState.DownFinish).FindAll(x => evt.Sublines.Contains(x.subLineCode));
                 foreach (var item in orderMas)
                 {
                     //更新已打码状态
@@ -53,7 +53,7 @@ namespace Com.Sorting.DeviceHander
                 {
                     // Tag items are marked only when the event includes the tag line.
                     ITagRepo tagRepo = AutofacHelper.Create<ITagRepo>();
-                    tagRepo.UpdateTagPrint(evt.OnePerOrder, (int)WayTypeEm.ByStrokePart);//一号工程打标
+                    tagRepo.UpdateTagPrint(evt.OnePerOrder, (int)EmTagState.Print);//一号工程打标
                 }
                 // First() throws if there is no SortStatusDevice, and the catch below logs it.
                 var device = SortDevice.Instance.AllDevices.Where(x => x is SortStatusDevice).First() as SortStatusDevice;
@@ -69,7 +69,7 @@ namespace Com.Sorting.DeviceHander
                 }
                 EventBus.Instance.Publish(new UploadImsEvent()
                 {
-                    UploadType = UploadImsEventEm.UpPrint,
+                    UploadType = UploadImsEventEm.Print,
                     Print = new PrintEvent
                     {
                         batchId = IdHelper.BatchId,

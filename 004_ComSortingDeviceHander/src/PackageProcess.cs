@@ -1,5 +1,6 @@
 using Com.Common;
 using Com.Sorting.Device;
+using Com.Sorting.Domain;
 using Com.Toolkit.ThreadEx;
 using System;
 using System.Diagnostics;
@@ -118,7 +119,7 @@ namespace Com.Sorting.DeviceHander
         {
             EventBus.Instance.Publish(new UploadImsEvent()
             {
-                UploadType = UploadImsEventEm.UpPackagFinish,
+                UploadType = UploadImsEventEm.Package,
                 Package = new PackEvent()
                 {
                     id = id,

@@ -353,7 +353,7 @@ namespace Com.Sorting.Service
         public int[] GetPlcData(int plcindex, string itemName)
         {
             int[] valRes = null;
-            plcTool.GetPlcData(plcindex, itemName, out valRes);
+            plcTool.GetPlcData(plcindex, itemName, ref valRes);
             return valRes;
         }
 

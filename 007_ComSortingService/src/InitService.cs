@@ -26,6 +26,7 @@ namespace Com.Sorting.Service
             InitSortParam();
             InitSortDevice();
             InitModbusDevice();
+            InitSpeech();
         }
 
         /// <summary>
