@@ -56,28 +56,29 @@ namespace Com.Sorting.Service
                     repo.DeleteSortData(id);
                 }
                 // The three groups run in parallel and share one repo. Steps inside a group run
-                // one after another in the order listed.
+                // one after another in the order listed, and a group reports true only when every
+                // step did.
                 var tasks = new[]
                 {
                     //批次、通道、烟条基础信息下载
                     Task.Run<bool>(() => {
-                        downBatch(batchId);
-                        downChannel(batchId);
-                        downProduct(batchId);
-                        downCust(batchId);
-                        return downPath(batchId);
+                        return downBatch(batchId)
+                            & downChannel(batchId)
+                            & downProduct(batchId)
+                            & downCust(batchId)
+                            & downPath(batchId);
                     }),
                     //整件、托盘主数据网络获取
                     Task.Run<bool>(() => {
-                        downOrderMas(batchId);
-                        downOrderDet(batchId);
-                        return downTag(batchId);
+                        return downOrderMas(batchId)
+                            & downOrderDet(batchId)
+                            & downTag(batchId);
                     }),
 
                     //小单细目网络获取
                     Task.Run<bool>(()=> {
-                        downPackageMas(batchId);
-                        return downPackageDet(batchId);
+                        return downPackageMas(batchId)
+                            & downPackageDet(batchId);
                     })
                 };
                 var rseult = new bool[tasks.Length];
