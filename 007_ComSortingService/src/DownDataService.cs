@@ -82,11 +82,10 @@ namespace Com.Sorting.Service
                     })
                 };
                 var rseult = new bool[tasks.Length];
-                // Task.Wait throws an AggregateException if a task faulted. The catch below
-                // rethrows it, so callers see the wrapped exception rather than the inner one.
-                tasks[0].Wait();
-                tasks[1].Wait();
-                tasks[2].Wait();
+                // Task.WaitAll waits for all three and throws an AggregateException if a task
+                // faulted. The catch below rethrows it, so callers see the wrapped exception
+                // rather than the inner one.
+                Task.WaitAll(tasks);
                 rseult[0] = tasks[0].Result;
                 rseult[1] = tasks[1].Result;
                 rseult[2] = tasks[2].Result;
@@ -104,6 +103,8 @@ namespace Com.Sorting.Service
             }
             catch (Exception e)
             {
+                // A step that throws leaves no rows of the batch either.
+                repo?.DeleteSortData(batchId);
                 throw e;
             }
         }
