@@ -24,7 +24,7 @@ namespace Com.Sorting.Repository
             var filePath = AppConfigHelper.GetValueByKey("sysparamconfig");
             XmlHelper.UpdateXml<SpeechParam>(filePath, "SpeechParam", param, param.ID,
                 new[] { "VoiceSwitch", "VoiceRate", "VoiceVolume", "VoiceLanguage", "VoiceMould", "VoiceSpeckCount" });
-
+            GetSysParam();
             return true;
         }
 

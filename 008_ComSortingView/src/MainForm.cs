@@ -39,6 +39,7 @@ namespace Com.Sorting.View
 
             var tabs = new TabControl { Dock = DockStyle.Fill };
             tabs.TabPages.Add(CreateOperatePage());
+            tabs.TabPages.Add(CreateParamPage());
             foreach (var grid in XmlHelper.GetXmlBusInfos<DataGridDescribel>(fileParam.DgvConfigBus))
             {
                 var page = new TabPage(grid.Name);
@@ -133,6 +134,24 @@ namespace Com.Sorting.View
             tree.SelectedNode = operater.GetSelectedNode();
             page.Controls.Add(panel);
             page.Controls.Add(tree);
+            return page;
+        }
+
+        /// <summary>
+        /// OPC UA与语音播报参数，保存写回xml配置
+        /// </summary>
+        private TabPage CreateParamPage()
+        {
+            var sysParamService = AutofacHelper.Create<ISysParamService>();
+            var page = new TabPage("系统参数");
+            var opcUa = new PropertyGrid { Dock = DockStyle.Left, Width = 420, SelectedObject = sysParamService.GetOpcUaParam() };
+            var speech = new PropertyGrid { Dock = DockStyle.Left, Width = 420, SelectedObject = sysParamService.GetSpeechParam() };
+            var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+            AddButton(buttons, "保存OPC UA参数", () => sysParamService.UpdateOpcUaParam((OpcUaInfoVM)opcUa.SelectedObject));
+            AddButton(buttons, "保存语音参数", () => sysParamService.UpdateSpeechParam((SpeechParamVM)speech.SelectedObject));
+            page.Controls.Add(speech);
+            page.Controls.Add(opcUa);
+            page.Controls.Add(buttons);
             return page;
         }
 
