@@ -6,6 +6,7 @@
 # plc: the production adapter, Com.Sorting.DeviceHander.PlcTool, on the PLCs of xml/OpcUaConfig.xml.
 set -euo pipefail
 cd "$(dirname "$0")"
+export LANG=${LANG:-C.UTF-8}
 mode=${1:-Test}
 case ${2:-sim} in
   sim) tool="Com.Sorting.TestTool.PlcTool, ComSortingTestTool" ;;

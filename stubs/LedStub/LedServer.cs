@@ -1,8 +1,8 @@
 // Stand-in for the channel LED displays, devices that can't be had: a Modbus TCP server taking
 // connections on every loopback address (each display has its own address). It keeps the holding
 // registers written to each display (functions 6 and 16) and prints them; a string written as
-// registers is printed decoded, two bytes a register, high byte first, UTF-8 as the client
-// encodes it on this machine.
+// registers is printed decoded, two bytes a register, high byte first, in the machine's default
+// encoding, as the client on this machine encodes it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -23,6 +23,8 @@ namespace Com.Sorting.LedStub
         /// </summary>
         public Dictionary<string, Dictionary<int, ushort>> Registers { get; } = new Dictionary<string, Dictionary<int, ushort>>();
 
+        private readonly Dictionary<string, Dictionary<int, string>> texts = new Dictionary<string, Dictionary<int, string>>();
+
         public void Start(int port)
         {
             listener = new TcpListener(IPAddress.Any, port);
@@ -31,19 +33,13 @@ namespace Com.Sorting.LedStub
         }
 
         /// <summary>
-        /// The text held from the register on, up to the first zero byte.
+        /// The text of the last string written from that register, by display address.
         /// </summary>
         public string ReadText(string ip, int register)
         {
             lock (Registers)
             {
-                var bytes = new List<byte>();
-                for (int r = register; Registers[ip].ContainsKey(r); r++)
-                {
-                    bytes.Add((byte)(Registers[ip][r] >> 8));
-                    bytes.Add((byte)Registers[ip][r]);
-                }
-                return Encoding.UTF8.GetString(bytes.TakeWhile(b => b != 0).ToArray());
+                return texts[ip][register];
             }
         }
 
@@ -94,6 +90,7 @@ namespace Com.Sorting.LedStub
                 if (!Registers.ContainsKey(ip))
                 {
                     Registers[ip] = new Dictionary<int, ushort>();
+                    texts[ip] = new Dictionary<int, string>();
                 }
                 if (function == 6)
                 {
@@ -108,7 +105,8 @@ namespace Com.Sorting.LedStub
                     {
                         Registers[ip][address + i] = (ushort)((pdu[6 + 2 * i] << 8) | pdu[7 + 2 * i]);
                     }
-                    Console.WriteLine($"LED {ip} 寄存器{address}起{count}个：“{ReadText(ip, address)}”");
+                    texts[ip][address] = Encoding.Default.GetString(pdu.Skip(6).Take(2 * count).TakeWhile(b => b != 0).ToArray());
+                    Console.WriteLine($"LED {ip} 寄存器{address}起{count}个：“{texts[ip][address]}”");
                     return pdu.Take(5).ToArray();
                 }
             }
