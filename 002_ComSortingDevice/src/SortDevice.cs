@@ -43,6 +43,7 @@ namespace Com.Sorting.Device
             double span = 0;
             while (true)
             {
+                t1 = DateTime.Now;
                 try
                 {
                     if (IsCanQuery)
@@ -51,7 +52,6 @@ namespace Com.Sorting.Device
                         // package-PLC connections are all up.
                         if (GetCanQuery())
                         {
-                            t1 = DateTime.Now;
                             isQueryFinish = false;
 
                             //获取plc的数据
