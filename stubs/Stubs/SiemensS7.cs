@@ -30,9 +30,6 @@ namespace Com.Toolkit.SiemensS7
         [XmlFiled]
         public int PlcIndex { get; set; }
 
-        [XmlFiled]
-        public string OpcUaUri { get; set; }
-
         [XmlListFiled]
         public List<PlcItemParam> PlcItems { get; set; }
     }
