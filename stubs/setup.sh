@@ -13,7 +13,13 @@ if [ ${#missing[@]} -gt 0 ]; then
   apt-get update -q
   DEBIAN_FRONTEND=noninteractive apt-get install -y -q "${missing[@]}"
 fi
-pg_ctlcluster $(pg_lsclusters -h | awk 'NR==1 {print $1" "$2}') start 2>/dev/null || true
+if ! pg_isready -q -h 127.0.0.1; then
+  # A server stopped without its shutdown leaves lock files naming a pid that may be reused.
+  for lock in /var/run/postgresql/.s.PGSQL.*.lock "$(pg_lsclusters -h | awk 'NR==1 {print $6}')/postmaster.pid"; do
+    [ -f "$lock" ] && [ "$(ps -o comm= -p "$(head -1 "$lock")")" != postgres ] && rm -f "$lock"
+  done
+  pg_ctlcluster $(pg_lsclusters -h | awk 'NR==1 {print $1" "$2}') start
+fi
 for i in $(seq 30); do pg_isready -q -h 127.0.0.1 && break; sleep 1; done
 admin() { su postgres -c "psql -v ON_ERROR_STOP=1 -q $1"; }
 admin "-c \"DO \\\$\\\$ BEGIN IF NOT EXISTS (SELECT 1 FROM pg_roles WHERE rolname = 'sorting') THEN CREATE ROLE sorting LOGIN PASSWORD 'sorting'; END IF; END \\\$\\\$\""
