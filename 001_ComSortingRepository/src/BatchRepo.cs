@@ -68,7 +68,7 @@ namespace Com.Sorting.Repository
         }
 
         /// <summary>
-        /// Stamps the start time and moves the batch to INSORT. Returns false when no row has this
+        /// Stamps the start time and moves the batch to Sorting. Returns false when no row has this
         /// id.
         /// </summary>
         public bool UpdateBeginSort(string batchId)

@@ -22,7 +22,7 @@ namespace Com.Sorting.Repository
         }
 
         /// <summary>
-        /// Returns the lowest serialNo above finishNo whose order is still below DetailFinish, or 0
+        /// Returns the lowest serialNo above finishNo whose order is still below DownFinish, or 0
         /// when no such order is left. An empty subLineList applies no subline filter.
         /// </summary>
         public int GetCurSerialNo(int finishNo,List<int> subLineList)
