@@ -32,6 +32,8 @@ namespace Com.Sorting.Tests
             Trace.Listeners.Add(Log);
             Ims.Start(SysParam.ImsUrl);
             Led.Start(3001);
+            // The first X connection is made before the program's threads start, as in its own start.
+            new System.Windows.Forms.Control().Dispose();
             Program.Start();
             return true;
         });

@@ -31,8 +31,9 @@ namespace Com.Sorting.Tests
             Line.WaitFor(() => SortStatusParam.IsCanCompleteSort, "the batch to close");
             Assert.All(Line.OrderStates().Values, x => Assert.Equal((int)EmOrderMasState.Print, x));
             Assert.Equal(4L, Line.Scalar("SELECT count(*) FROM sort_packagemas WHERE state = 2"));
-            Assert.Equal("14", device.GetDescribeVaule("SD01", "已分拣"));
-            Assert.Equal("100%", device.GetDescribeVaule("SD01", "分拣进度"));
+            // The figures are copied from the device's properties after the flag is set.
+            Line.WaitFor(() => "14".Equals(device.GetDescribeVaule("SD01", "已分拣")), "14 sorted");
+            Line.WaitFor(() => "100%".Equals(device.GetDescribeVaule("SD01", "分拣进度")), "100% progress");
 
             device.CompleteSort();
             Assert.Equal(9, Line.Scalar("SELECT state FROM sort_batch"));
