@@ -59,6 +59,12 @@ namespace Com.Sorting.Tests
         public void DownTaskIsWrittenThenFinishedOnTheNormalLine()
         {
             Line.Device.StartSort();
+            // a failed write marks and uploads nothing, and the next reply writes the task
+            FailingWrite("AbnormalWriteTaskNo", () => DownTask(0));
+            Assert.Equal("0,0,0,0,0,0", States());
+            Assert.Empty(Line.Log.PlcWrites("AbnormalWriteFinishFlag"));
+            Assert.Empty(Line.Uploads("order"));
+
             DownTask(0);
             Assert.Equal(new[] { 1 }, Line.Log.PlcWrites("AbnormalWriteTaskNo").Last());
             Assert.Equal(new short[] { 2, 1 }.Concat(new short[28]).Select(x => (int)x), Line.Log.PlcWrites("AbnormalWriteQty1").Last());
@@ -122,6 +128,10 @@ namespace Com.Sorting.Tests
         public void PackingWritesTheNextPackageSizesAndRecordsTheFinishedOne()
         {
             Line.Device.StartSort();
+            FailingWrite("PackageWriteInfo", () => Package(0));
+            Assert.Equal("0,0,0,0", PackageStates());
+            Assert.Empty(Line.Uploads("package"));
+
             Package(0);
             // package 1: station 1 holds 2 x SP01 (70 x 22) and 1 x SP02 (72 x 24) on layer 1 and 2 x SP03 (68 x 21)
             // on layer 2; station 2 holds SP05 (71 x 23) and SP01.
@@ -205,6 +215,11 @@ namespace Com.Sorting.Tests
             Assert.False(SortStatusParam.IsStartSort || SortStatusParam.IsCanCompleteSort);
             Assert.Equal(new[] { $"sort/upload/finishSort?batchId={Line.BatchId}&lineCode=1&avgEfficiency=20&sortTm=42" }, Line.Uploads("finishSort"));
             Assert.Equal(6, Line.Log.Lines("Modbus:").Count);
+
+            // with no batch there is nothing to finish
+            Line.Execute("DELETE FROM sort_batch");
+            Line.Device.CompleteSort();
+            Assert.Single(Line.Uploads("finishSort"));
         }
 
         private static void DownTask(int finishNo, bool tagLine = false, int pickTagBeltFinishNo = 0)
@@ -217,6 +232,24 @@ namespace Com.Sorting.Tests
                 DownFinishNo = finishNo,
                 PickTagBeltFinishNo = pickTagBeltFinishNo
             });
+        }
+
+        /// <summary>
+        /// Runs the action while the simulator refuses writes of the item.
+        /// </summary>
+        private static void FailingWrite(string itemName, Action action)
+        {
+            var item = TestTool.TestOpcManager.Instance.OpcItems.Single(x => x.ItemName == itemName);
+            var plcIndex = item.PlcIndex;
+            item.PlcIndex = 9;
+            try
+            {
+                action();
+            }
+            finally
+            {
+                item.PlcIndex = plcIndex;
+            }
         }
 
         private static void PrintPoint(int serialNo, params int[] subLines)

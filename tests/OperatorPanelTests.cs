@@ -3,6 +3,7 @@ using Com.Sorting.IService;
 using Com.Sorting.Param;
 using Com.Sorting.View;
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
@@ -45,6 +46,21 @@ namespace Com.Sorting.Tests
 
             Click(operater.GetGroupBox("CanFinishSort"), "btnCanFinishSort");
             Assert.True(SortStatusParam.IsCanCompleteSort);
+
+            // a node of the package PLC reads and writes that PLC
+            var nodes = (List<TreeNodeDescrible>)typeof(DeviceOperater).GetField("treeNodes", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(operater);
+            var start = nodes.Single(x => x.Code == "LineStart");
+            start.PlcIndex = 2;
+            start.PlcItemName = "PackageWriteInfo";
+            Click(operater.GetGroupBox("LineStart"), "btnLineStart");
+            Assert.Equal(new[] { 1, 0, 0 }, Line.Log.PlcWrites("PackageWriteInfo").Single().Take(3));
+
+            // an operation that throws reports it in its own group, without a confirmation here
+            var resume = operater.GetGroupBox("ResumeSort");
+            nodes.Single(x => x.Code == "ResumeSort").ControlDescribles.Single(x => x.Name == "btnResumeSort").IsVaildInt = 0;
+            resume.Controls.RemoveByKey("txtCustCode");
+            Click(resume, "btnResumeSort");
+            Assert.StartsWith("请操作异常", resume.Controls["lblMsg"].Text);
         }
 
         [Fact]

@@ -88,11 +88,9 @@ namespace Com.Sorting.Repository
         public bool UpdateFaultRecord(string id)
         {
             string strSql = @"update sort_record set endtm = @endTm where id = @id";
-            // The end time here is DateTime.Now.ToString(), formatted by the current culture, not
-            // IdHelper.DateTimeNow as in the other writes.
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(strSql,
                 new SqlParameter("@id", (object)id ?? string.Empty),
-                new SqlParameter("@endTm", (object)DateTime.Now.ToString())) > 0;
+                new SqlParameter("@endTm", (object)IdHelper.DateTimeNow)) > 0;
         }
 
         public bool AddFaultRecord(deviceRecord record)

@@ -176,8 +176,8 @@ namespace Com.Sorting.Repository
                 foreach (var item in list.Skip(i * size).Take(size).ToList())
                 {
                     // A change of pathCode restarts the per-route numbering at 1, and a repeated
-                    // pathCode increments it.
-                    if (!referPath.Equals(item.pathCode))
+                    // pathCode increments it. Customers without a pathCode leave referPath null.
+                    if (!string.Equals(referPath, item.pathCode))
                     {
                         sortIndex = 1;
                         referPath = item.pathCode;

@@ -127,10 +127,9 @@ namespace Com.Sorting.Device
                     return;
                 }
 
-                // All slots start false. A negative quantity skips its write and leaves its slot
-                // false, so the send is logged as failed. A Pos other than 0 or 1 writes nothing
-                // and is also logged as failed.
-                bool[] allisSuccess = new bool[4];
+                // A negative quantity skips its write, and its slot starts true. The other slots
+                // start false, so a Pos other than 0 or 1 writes nothing and is logged as failed.
+                bool[] allisSuccess = new bool[] { false, false, info.TotalQty < 0, info.NoSortQty < 0 };
                 var client = _clinetMap[info.Ip];
                 if (info.Pos == 1)
                 {

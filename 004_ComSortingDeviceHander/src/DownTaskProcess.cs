@@ -127,6 +127,9 @@ namespace Com.Sorting.DeviceHander
                     return;
                 }
                 var plcModel = new DownTaskWritePlcVm { TaskNo = vm.TaskNo, PackageNo = vm.TaskNo };
+                // Each write is made only after the one before it succeeded. A failed write leaves
+                // the task unmarked and not uploaded, so the next reply writes it again.
+                bool isWritten;
                 // On the tag line the task is written only after every item has been scanned.
                 // Otherwise nothing is written or marked.
                 if (task.IsTagLine)
@@ -138,14 +141,14 @@ namespace Com.Sorting.DeviceHander
                         return;
                     }
                     plcModel.TotalQty = vm.ToatalQty;
-                    WritePlcData(1, SpAbnormalWriteTaskNo, new int[] { plcModel.TaskNo });
-                    WritePlcData(1, SpAbnormalWritePackageNo, new int[] { plcModel.PackageNo });
-                    // Quantities are narrowed to short for the PLC word, so values above 32767 do
-                    // not fit.
-                    WritePlcData(1, SpAbnormalWriteQty, new short[] { (short)plcModel.TotalQty });
-                    WritePlcData(1, SpAbnormalWriteToatalQty, new short[] { (short)plcModel.TotalQty });
-                    // The finish flag is written last, after the data it refers to.
-                    WritePlcData(1, SpAbnormalWriteFinishFlag, new short[] { (short)1 });
+                    isWritten = WritePlcData(1, SpAbnormalWriteTaskNo, new int[] { plcModel.TaskNo })
+                        && WritePlcData(1, SpAbnormalWritePackageNo, new int[] { plcModel.PackageNo })
+                        // Quantities are narrowed to short for the PLC word, so values above 32767 do
+                        // not fit.
+                        && WritePlcData(1, SpAbnormalWriteQty, new short[] { (short)plcModel.TotalQty })
+                        && WritePlcData(1, SpAbnormalWriteToatalQty, new short[] { (short)plcModel.TotalQty })
+                        // The finish flag is written last, after the data it refers to.
+                        && WritePlcData(1, SpAbnormalWriteFinishFlag, new short[] { (short)1 });
 
                 }
                 else
@@ -178,14 +181,18 @@ namespace Com.Sorting.DeviceHander
                     {
                         plcModel.MergerQtyArray[2] += plcModel.SubLine1QtyArray[i];
                     }
-                    WritePlcData(1, AbnormalWriteTaskNo, new int[] { plcModel.TaskNo });
-                    WritePlcData(1, AbnormalWritePackageNo, new int[] { plcModel.PackageNo });
-                    WritePlcData(1, AbnormalWriteQty1, plcModel.SubLine1QtyArray);
-                    WritePlcData(1, AbnormalWriteQty2, plcModel.SubLine2QtyArray);
-                    WritePlcData(1, AbnormalWriteMergerQty, plcModel.MergerQtyArray);
-                    // The exit number is written as a single zero.
-                    WritePlcData(1, AbnormalWriteExitNo, new short[1]);
-                    WritePlcData(1, AbnormalWriteFinishFlag, new short[] { (short)1 });
+                    isWritten = WritePlcData(1, AbnormalWriteTaskNo, new int[] { plcModel.TaskNo })
+                        && WritePlcData(1, AbnormalWritePackageNo, new int[] { plcModel.PackageNo })
+                        && WritePlcData(1, AbnormalWriteQty1, plcModel.SubLine1QtyArray)
+                        && WritePlcData(1, AbnormalWriteQty2, plcModel.SubLine2QtyArray)
+                        && WritePlcData(1, AbnormalWriteMergerQty, plcModel.MergerQtyArray)
+                        // The exit number is written as a single zero.
+                        && WritePlcData(1, AbnormalWriteExitNo, new short[1])
+                        && WritePlcData(1, AbnormalWriteFinishFlag, new short[] { (short)1 });
+                }
+                if (!isWritten)
+                {
+                    return;
                 }
                 //更新下单已下单
                 _repo.UpdateTaskWritePlc(vm.DetailList);

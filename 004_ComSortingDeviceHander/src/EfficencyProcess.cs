@@ -140,7 +140,9 @@ namespace Com.Sorting.DeviceHander
                     {
                         // With no start time yet, the time and efficiency figures are zeroed.
                         device.AvgEfficency = 0;
+                        device.SortEfficency = 0;
                         device.FaultTm = 0;
+                        device.PasultTm = 0;
                         device.SortTm = 0;
                     }
                 }

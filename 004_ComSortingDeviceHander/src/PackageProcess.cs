@@ -74,7 +74,7 @@ namespace Com.Sorting.DeviceHander
             //转换成写入PLC
             var plcModel = currentPackage.ConvertToWritePlc();
             //写入通知PLC可包装信息
-            WritePlcData(info.PlcIndex, PackageWriteInfo, new short[]
+            if (!WritePlcData(info.PlcIndex, PackageWriteInfo, new short[]
             {
                 plcModel.PackageNo,
                 plcModel.HeightTotalQty,
@@ -101,9 +101,13 @@ namespace Com.Sorting.DeviceHander
                 plcModel.LowHeight,
                 0,
                 1
-    });
+    }))
+            {
+                // Left unmarked, the package is written again on the next reply.
+                return;
+            }
 
-            // The package is marked written only after the PLC write call.
+            // The package is marked written only after the PLC write succeeded.
             _repo.UpdateWritePlc(currentPackage);
 
             foreach (var item in currentPackage.MasIdList)

@@ -138,13 +138,16 @@ namespace Com.Sorting.DeviceHander
             {
                 var sb = new StringBuilder();
                 // Sub line codes are written as a comma list. Each code is followed by a comma,
-                // and the last comma is removed below, so [1, 2] becomes "1,2".
+                // and the last comma is removed below, so [1, 2] becomes "1,2" and [] stays empty.
                 sb.AppendFormat("sort/upload/print?batchId={0}&serialNo={1}&printTm={2}&subLineCodes=", evt.batchId, evt.serialNo, evt.printTm);
                 foreach (int item in evt.subLineCodes)
                 {
                     sb.AppendFormat("{0},", item);
                 }
-                sb.Remove(sb.Length - 1, 1);
+                if (evt.subLineCodes.Count > 0)
+                {
+                    sb.Remove(sb.Length - 1, 1);
+                }
                 var response = ServiceFactory.Get<object>(sb.ToString());
                 if (response.code != 200)
                 {

@@ -255,6 +255,11 @@ namespace Com.Sorting.Service
             {
                 var batchrepo = AutofacHelper.Create<IBatchRepo>();
                 var batch = batchrepo.Get();
+                // With no batch there is nothing to finish.
+                if (batch == null)
+                {
+                    return;
+                }
                 // State 9 marks the batch as finished sorting, and 3 marks it as sorting.
                 batch.state = 9; //分拣完成
                 batchrepo.UpdateEndSort(batch);

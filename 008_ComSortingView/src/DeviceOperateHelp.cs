@@ -246,8 +246,8 @@ namespace Com.Sorting.View
                     // builds no group box for them.
                     if (string.IsNullOrEmpty(item.ParentCode))
                     {
-                        item.ControlDescribles.Clear();
-                        item.DataDescribles.Clear();
+                        item.ControlDescribles?.Clear();
+                        item.DataDescribles?.Clear();
                     }
                     if (item.ControlDescribles != null)
                     {
@@ -409,6 +409,10 @@ namespace Com.Sorting.View
                                 return;
                             }
                         }
+                        // The label is looked up before the operation, so that the finally block
+                        // writes the outcome, an exception's too, into this box.
+                        _lblMsg = (Label)FindControl(box.Controls, "lblMsg");
+                        _lblMsg.ForeColor = Color.Red;
                         switch (control.OperateType)
                         {
                             case OperateType.WritePlc:
@@ -420,10 +424,6 @@ namespace Com.Sorting.View
                             case OperateType.None:
                                 break;
                         }
-                        // The label is looked up after the operation so that the finally block can
-                        // write the outcome into this box.
-                        _lblMsg = (Label)FindControl(box.Controls, "lblMsg");
-                        _lblMsg.ForeColor = Color.Red;
                     }
                 }
             }
@@ -453,7 +453,7 @@ namespace Com.Sorting.View
                     var deviceService = AutofacHelper.Create<IDeviceService>();
                     // The current data is read first, so indexes not listed in DataDescribles are
                     // written back unchanged.
-                    var datas = deviceService.GetPlcData(1, node.PlcItemName);
+                    var datas = deviceService.GetPlcData(node.PlcIndex, node.PlcItemName);
                     foreach (var item in node.DataDescribles)
                     {
                         if (item.GetValueWay == GetValueWay.Dynamic)
