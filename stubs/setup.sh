@@ -31,5 +31,5 @@ CREATE OR REPLACE FUNCTION isnull(anycompatible, anycompatible) RETURNS anycompa
 CREATE OR REPLACE FUNCTION getdate() RETURNS timestamp
     AS 'SELECT localtimestamp' LANGUAGE sql STABLE;
 SQL
-psql -v ON_ERROR_STOP=1 -q -h 127.0.0.1 -U sorting -d comsorting -f "$here/../001_ComSortingRepository/sql/schema.sql"
+psql -v ON_ERROR_STOP=1 -q -h 127.0.0.1 -U sorting -d comsorting -f "$here/../ComSortingRepository/sql/schema.sql"
 echo "database comsorting ready"
