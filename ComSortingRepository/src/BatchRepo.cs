@@ -43,7 +43,7 @@ namespace Com.Sorting.Repository
                          faulttm,pausetm,avgefficency,sortefficency,custnum 
                          FROM sort_batch WHERE lineCode = @lineCode  ";
             var batchs = SqlHelperFactory.GetHelper().GetList<batch>(sql,
-                new SqlParameter("@lineCode", (object)IdHelper.LineCode ?? string.Empty));
+                new SqlParameter("@lineCode", IdHelper.LineCode));
             if (batchs != null && batchs.Count() > 0)
             {
                 batch = batchs.First();
@@ -64,7 +64,7 @@ namespace Com.Sorting.Repository
             // ISNULL makes a batch with no in-sort orders yield 0 instead of NULL. Only the enum
             // value is formatted into the SQL; the batch id stays a parameter.
             return SqlHelperFactory.GetHelper().ExecuteScalar<int>(sql,
-                new SqlParameter("@batchId", (object)IdHelper.BatchId ?? string.Empty));
+                new SqlParameter("@batchId", IdHelper.BatchId ?? string.Empty));
         }
 
         /// <summary>
@@ -76,8 +76,8 @@ namespace Com.Sorting.Repository
             var sql = string.Format(@"update sort_batch
                         set begintm = @beginTm,state = {0} where id = @id", (int)EmBatchState.Sorting);
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql,
-                new SqlParameter("@beginTm", (object)IdHelper.DateTimeNow ?? string.Empty),
-                new SqlParameter("@id", (object)batchId ?? string.Empty)) > 0;
+                new SqlParameter("@beginTm", IdHelper.DateTimeNow),
+                new SqlParameter("@id", batchId ?? string.Empty)) > 0;
         }
 
         /// <summary>
@@ -91,14 +91,14 @@ namespace Com.Sorting.Repository
                             avgefficency = @avgEfficency,sortefficency = @sortEfficency,sorttm = @sortTm
                         where id = @id";
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql,
-                new SqlParameter("@endTm", (object)IdHelper.DateTimeNow ?? string.Empty),
-                new SqlParameter("@state", (object)entity.state ?? string.Empty),
-                new SqlParameter("@faultTm", (object)entity.faultTm ?? string.Empty),
-                new SqlParameter("@pauseTm", (object)entity.pauseTm ?? string.Empty),
-                new SqlParameter("@avgEfficency", (object)entity.avgEfficency ?? string.Empty),
-                new SqlParameter("@sortEfficency", (object)entity.sortEfficency ?? string.Empty),
-                new SqlParameter("@sortTm", (object)entity.sortTm ?? string.Empty),
-                new SqlParameter("@id", (object)entity.id ?? string.Empty)) > 0;
+                new SqlParameter("@endTm", IdHelper.DateTimeNow),
+                new SqlParameter("@state", entity.state),
+                new SqlParameter("@faultTm", entity.faultTm),
+                new SqlParameter("@pauseTm", entity.pauseTm),
+                new SqlParameter("@avgEfficency", entity.avgEfficency),
+                new SqlParameter("@sortEfficency", entity.sortEfficency),
+                new SqlParameter("@sortTm", entity.sortTm),
+                new SqlParameter("@id", entity.id ?? string.Empty)) > 0;
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Com.Sorting.Repository
                         FROM sort_channel 
                         WHERE batchid = @batchId ";
             return SqlHelperFactory.GetHelper().GetList<channel>(strSql,
-                new SqlParameter("@batchId", (object)batchId ?? string.Empty)).ToList();
+                new SqlParameter("@batchId", batchId ?? string.Empty)).ToList();
         }
 
 
@@ -54,7 +54,7 @@ namespace Com.Sorting.Repository
                         LEFT JOIN sort_product pp ON pp.productcode = sc.productcode and pp.batchid = sc.batchid
                         WHERE sc.batchid = @batchId";
             return SqlHelperFactory.GetHelper().GetList<channel>(sql,
-                new SqlParameter("@batchId", (object)IdHelper.BatchId ?? string.Empty)).ToList();
+                new SqlParameter("@batchId", IdHelper.BatchId ?? string.Empty)).ToList();
         }
 
         /// <summary>
@@ -74,8 +74,8 @@ namespace Com.Sorting.Repository
                         INNER JOIN sort_orderdet d ON d.ordermasid = m.id
                         WHERE m.state = 0 AND m.batchId = @batchId AND d.channelcode = @channelCode";
                 var obj = SqlHelperFactory.GetHelper().ExecuteScalar(sql,
-                    new SqlParameter("@batchId", (object)IdHelper.BatchId ?? string.Empty),
-                    new SqlParameter("@channelCode", (object)channelCode ?? string.Empty));
+                    new SqlParameter("@batchId", IdHelper.BatchId ?? string.Empty),
+                    new SqlParameter("@channelCode", channelCode ?? string.Empty));
                 if (obj != null)
                 {
                     qty = Convert.ToInt32(obj);
@@ -104,8 +104,8 @@ namespace Com.Sorting.Repository
                         INNER JOIN sort_orderdet d ON d.ordermasid = m.id
                         WHERE m.state != 0 AND m.batchId = @batchId AND d.channelcode = @channelCode";
                 var obj = SqlHelperFactory.GetHelper().ExecuteScalar(sql,
-                    new SqlParameter("@batchId", (object)IdHelper.BatchId ?? string.Empty),
-                    new SqlParameter("@channelCode", (object)channelCode ?? string.Empty));
+                    new SqlParameter("@batchId", IdHelper.BatchId ?? string.Empty),
+                    new SqlParameter("@channelCode", channelCode ?? string.Empty));
                 if (obj != null)
                 {
                     qty = Convert.ToInt32(obj);

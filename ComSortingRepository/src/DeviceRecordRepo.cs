@@ -26,7 +26,7 @@ namespace Com.Sorting.Repository
                            WHERE r.batchid = @batchId AND r.statustype = 1 AND r.isaffectint = 1
                            ORDER BY r.happentm";
             return SqlHelperFactory.GetHelper().GetList<deviceRecord>(strSql,
-                new SqlParameter("@batchId", (object)IdHelper.BatchId ?? string.Empty)).ToList();
+                new SqlParameter("@batchId", IdHelper.BatchId ?? string.Empty)).ToList();
         }
 
         public List<deviceRecord> GetPauseRecord()
@@ -37,7 +37,7 @@ namespace Com.Sorting.Repository
                        WHERE r.batchid = @batchId AND r.statuscode = '9002'
                        ORDER BY r.happentm";
             return SqlHelperFactory.GetHelper().GetList<deviceRecord>(strSql,
-                new SqlParameter("@batchId", (object)IdHelper.BatchId ?? string.Empty)).ToList();
+                new SqlParameter("@batchId", IdHelper.BatchId ?? string.Empty)).ToList();
         }
 
 
@@ -54,7 +54,7 @@ namespace Com.Sorting.Repository
                         WHERE r.batchid = @batchId AND r.statuscode in ('9002','S5006')
                         ORDER BY r.happentm";
             return SqlHelperFactory.GetHelper().GetList<deviceRecord>(strSql,
-                new SqlParameter("@batchId", (object)IdHelper.BatchId ?? string.Empty)).ToList();
+                new SqlParameter("@batchId", IdHelper.BatchId ?? string.Empty)).ToList();
         }
 
 
@@ -75,9 +75,9 @@ namespace Com.Sorting.Repository
                         AND r.happentm IS NOT NULL AND r.endtm IS NULL
                         ";
             var records = SqlHelperFactory.GetHelper().GetList<deviceRecord>(strSql,
-                new SqlParameter("@batchId", (object)IdHelper.BatchId ?? string.Empty),
-                new SqlParameter("@deviceName", (object)deviceName ?? string.Empty),
-                new SqlParameter("@statusCode", (object)statusCode ?? string.Empty));
+                new SqlParameter("@batchId", IdHelper.BatchId ?? string.Empty),
+                new SqlParameter("@deviceName", deviceName ?? string.Empty),
+                new SqlParameter("@statusCode", statusCode ?? string.Empty));
             if (records != null && records.Count() > 0)
             {
                 record = records.First();
@@ -89,8 +89,8 @@ namespace Com.Sorting.Repository
         {
             string strSql = @"update sort_record set endtm = @endTm where id = @id";
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(strSql,
-                new SqlParameter("@id", (object)id ?? string.Empty),
-                new SqlParameter("@endTm", (object)IdHelper.DateTimeNow)) > 0;
+                new SqlParameter("@id", id ?? string.Empty),
+                new SqlParameter("@endTm", IdHelper.DateTimeNow)) > 0;
         }
 
         public bool AddFaultRecord(deviceRecord record)
@@ -104,15 +104,15 @@ namespace Com.Sorting.Repository
             // field of record. batchId comes from record, so GetExitFaultRecord finds it only when
             // it equals the current IdHelper.BatchId.
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(strSql,
-                new SqlParameter("@id", (object)record.id ?? string.Empty),
-                new SqlParameter("@batchId", (object)record.batchId ?? string.Empty),
-                new SqlParameter("@deviceName", (object)record.deviceName ?? string.Empty),
-                new SqlParameter("@deviceType", (object)record.deviceType ?? string.Empty),
-                new SqlParameter("@statusCode", (object)record.statusCode ?? string.Empty),
-                new SqlParameter("@statusName", (object)record.statusName ?? string.Empty),
-                new SqlParameter("@isAffectInt", (object)record.isAffectInt ?? string.Empty),
-                new SqlParameter("@statusType", (object)record.statusType ?? string.Empty),
-                new SqlParameter("@happenTm", (object)IdHelper.DateTimeNow ?? string.Empty)) > 0;
+                new SqlParameter("@id", record.id ?? string.Empty),
+                new SqlParameter("@batchId", record.batchId ?? string.Empty),
+                new SqlParameter("@deviceName", record.deviceName ?? string.Empty),
+                new SqlParameter("@deviceType", record.deviceType ?? string.Empty),
+                new SqlParameter("@statusCode", record.statusCode ?? string.Empty),
+                new SqlParameter("@statusName", record.statusName ?? string.Empty),
+                new SqlParameter("@isAffectInt", record.isAffectInt),
+                new SqlParameter("@statusType", record.statusType),
+                new SqlParameter("@happenTm", IdHelper.DateTimeNow)) > 0;
         }
 
         /// <summary>
@@ -126,8 +126,8 @@ namespace Com.Sorting.Repository
                         SET endtm = @endTm
                         WHERE endtm IS NULL AND batchId = @batchId";
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql,
-                new SqlParameter("@endTm", (object)IdHelper.DateTimeNow ?? string.Empty),
-                new SqlParameter("@batchId", (object)IdHelper.BatchId ?? string.Empty)) > 0;
+                new SqlParameter("@endTm", IdHelper.DateTimeNow),
+                new SqlParameter("@batchId", IdHelper.BatchId ?? string.Empty)) > 0;
         }
 
     }

@@ -79,10 +79,9 @@ namespace Com.Sorting.Repository
 
             StringBuilder sb = new StringBuilder();
             var helper = SqlHelperFactory.GetHelper();
-            int num = 0;
             // The division is done in double before Ceiling so a final partial chunk still gets
             // its own pass. For example, 250 elements give 2.5, rounded up to 3 passes.
-            num = (int)Math.Ceiling((double)list.Count / (double)size);
+            int num = (int)Math.Ceiling((double)list.Count / size);
             for (int i = 0; i < num; i++)
             {
                 foreach (var item in list.Skip(i * size).Take(size).ToList())
@@ -120,8 +119,7 @@ namespace Com.Sorting.Repository
 
             StringBuilder sb = new StringBuilder();
             var helper = SqlHelperFactory.GetHelper();
-            int num = 0;
-            num = (int)Math.Ceiling((double)list.Count / (double)size);
+            int num = (int)Math.Ceiling((double)list.Count / size);
             for (int i = 0; i < num; i++)
             {
                 foreach (var item in list.Skip(i * size).Take(size).ToList())
@@ -166,7 +164,7 @@ namespace Com.Sorting.Repository
             // other in route order. The sortIndex counter below depends on this, since it only
             // compares each item with the previous one.
             list = list.OrderBy(x => x.pathCode).ThenBy(x => x.custSequence).ToList();
-            num = (int)Math.Ceiling((double)list.Count / (double)size);
+            num = (int)Math.Ceiling((double)list.Count / size);
             // sortIndex and referPath live outside the chunk loop, so numbering continues across
             // chunk boundaries. For example, pathCodes A, A, B, B, B get sortIndex 1, 2, 1, 2, 3
             // wherever a chunk of 100 happens to split them.
@@ -212,8 +210,7 @@ namespace Com.Sorting.Repository
 
             StringBuilder sb = new StringBuilder();
             var helper = SqlHelperFactory.GetHelper();
-            int num = 0;
-            num = (int)Math.Ceiling((double)list.Count / (double)size);
+            int num = (int)Math.Ceiling((double)list.Count / size);
             for (int i = 0; i < num; i++)
             {
                 foreach (var item in list.Skip(i * size).Take(size).ToList())
@@ -244,8 +241,7 @@ namespace Com.Sorting.Repository
 
             StringBuilder sb = new StringBuilder();
             var helper = SqlHelperFactory.GetHelper();
-            int num = 0;
-            num = (int)Math.Ceiling((double)list.Count / (double)size);
+            int num = (int)Math.Ceiling((double)list.Count / size);
             for (int i = 0; i < num; i++)
             {
                 foreach (var item in list.Skip(i * size).Take(size).ToList())
@@ -279,8 +275,7 @@ namespace Com.Sorting.Repository
 
             StringBuilder sb = new StringBuilder();
             var helper = SqlHelperFactory.GetHelper();
-            int num = 0;
-            num = (int)Math.Ceiling((double)list.Count / (double)size);
+            int num = (int)Math.Ceiling((double)list.Count / size);
             for (int i = 0; i < num; i++)
             {
                 foreach (var item in list.Skip(i * size).Take(size).ToList())
@@ -309,8 +304,7 @@ namespace Com.Sorting.Repository
 
             StringBuilder sb = new StringBuilder();
             var helper = SqlHelperFactory.GetHelper();
-            int num = 0;
-            num = (int)Math.Ceiling((double)list.Count / (double)size);
+            int num = (int)Math.Ceiling((double)list.Count / size);
             for (int i = 0; i < num; i++)
             {
                 foreach (var item in list.Skip(i * size).Take(size).ToList())
@@ -353,8 +347,7 @@ namespace Com.Sorting.Repository
 
             StringBuilder sb = new StringBuilder();
             var helper = SqlHelperFactory.GetHelper();
-            int num = 0;
-            num = (int)Math.Ceiling((double)list.Count / (double)size);
+            int num = (int)Math.Ceiling((double)list.Count / size);
             for (int i = 0; i < num; i++)
             {
                 foreach (var item in list.Skip(i * size).Take(size).ToList())
@@ -384,8 +377,7 @@ namespace Com.Sorting.Repository
 
             StringBuilder sb = new StringBuilder();
             var helper = SqlHelperFactory.GetHelper();
-            int num = 0;
-            num = (int)Math.Ceiling((double)list.Count / (double)size);
+            int num = (int)Math.Ceiling((double)list.Count / size);
             for (int i = 0; i < num; i++)
             {
                 foreach (var item in list.Skip(i * size).Take(size).ToList())

@@ -15,10 +15,10 @@ namespace Com.Sorting.Repository
     {
         public int GetNextPackageNo(int finishNo)
         {
-            var sb = string.Format(@"select min(packageNo) from sort_packagemas 
-                        where batchId = '{0}' and packageNo > {1} and state < {2}", IdHelper.BatchId, finishNo, 2);
+            var sql = string.Format(@"select min(packageNo) from sort_packagemas 
+                        where batchId = '{0}' and packageNo > {1} and state < {2}", IdHelper.BatchId, finishNo, (int)EmPackageState.PackageFinish);
 
-            var packageNo = SqlHelperFactory.GetHelper().ExecuteScalar(sb.ToString());
+            var packageNo = SqlHelperFactory.GetHelper().ExecuteScalar(sql);
 
             if (packageNo == null || string.IsNullOrEmpty(packageNo.ToString()))
                 return 0;
@@ -36,10 +36,9 @@ namespace Com.Sorting.Repository
 
         public List<packageDet> GetPackageDet(string packageMasId)
         {
-            StringBuilder sql = new StringBuilder();
-            sql.Append(@"select packagestationno,productCode,layerNo,qty from sort_packagedet where masid = @masId");
-            return SqlHelperFactory.GetHelper().GetList<packageDet>(sql.ToString(),
-                new DbParameter[] { new SqlParameter("@masId", packageMasId ?? string.Empty) }).ToList();
+            var sql = @"select packagestationno,productCode,layerNo,qty from sort_packagedet where masid = @masId";
+            return SqlHelperFactory.GetHelper().GetList<packageDet>(sql,
+                new SqlParameter("@masId", packageMasId ?? string.Empty)).ToList();
         }
 
         public bool UpdateState(PackageMas entity)
@@ -48,7 +47,7 @@ namespace Com.Sorting.Repository
                      set state = {0},sortTm = '{1}' where id = @id", entity.state, IdHelper.DateTimeNow);
 
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql,
-                new IDataParameter[] { new SqlParameter("@id", (object)entity.id ?? string.Empty) }) > 0;
+                new SqlParameter("@id", entity.id ?? string.Empty)) > 0;
         }
     }
 }

@@ -65,10 +65,10 @@ namespace Com.Sorting.Repository
         {
             string sql = string.Format(@"SELECT ISNULL(SUM(so.sublineqty),0) AS qty
                     FROM sort_ordermas so
-                    WHERE so.state = {0} AND  so.batchid = '{1}' AND so.pathcode = @pathCode", 3, IdHelper.BatchId);
+                    WHERE so.state = {0} AND  so.batchid = '{1}' AND so.pathcode = @pathCode", (int)EmOrderMasState.Print, IdHelper.BatchId);
 
             return SqlHelperFactory.GetHelper().ExecuteScalar<int>(sql,
-                new IDataParameter[] { new SqlParameter("@pathCode", pathCode ?? string.Empty) });
+                new SqlParameter("@pathCode", pathCode ?? string.Empty));
         }
 
         public bool addSortProgress(sortProgress gress)
@@ -78,11 +78,9 @@ namespace Com.Sorting.Repository
                         VALUES
                         ('{0}',@batchId,@pathCode,{1},{2},{3},{4},GETDATE())", Guid.NewGuid().ToString().Replace("-", ""),
                         gress.qty, gress.sortedQty, gress.pathQty, gress.pathSortedQty);
-            return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql, new IDataParameter[]
-            {
-                new SqlParameter("@batchId", (object)gress.batchId ?? string.Empty),
-                new SqlParameter("@pathCode", (object)gress.pathCode ?? string.Empty)
-            }) > 0;
+            return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql,
+                new SqlParameter("@batchId", gress.batchId ?? string.Empty),
+                new SqlParameter("@pathCode", gress.pathCode ?? string.Empty)) > 0;
         }
 
     }

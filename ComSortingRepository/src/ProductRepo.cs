@@ -35,7 +35,7 @@ namespace Com.Sorting.Repository
                 where id = @id ", width, length, height);
 
             var result = SqlHelperFactory.GetHelper().ExecuteNonQuery(sql,
-                new IDataParameter[] { new SqlParameter("@id", id ?? string.Empty) }) > 0;
+                new SqlParameter("@id", id ?? string.Empty)) > 0;
             if (result)
                 Invalidate(IdHelper.BatchId);
 

@@ -13,7 +13,7 @@ namespace Com.Sorting.Repository
             var sql = string.Format(@"select MIN(m.packageno)  from sort_packagemas m,sort_packagedet d
                 where m.id = d.masid and m.batchid='{0}' and  d.custcode = @custCode ", IdHelper.BatchId);
             return SqlHelperFactory.GetHelper().ExecuteScalar(sql,
-                new IDataParameter[] { new SqlParameter("@custCode", custCode ?? string.Empty) });
+                new SqlParameter("@custCode", custCode ?? string.Empty));
         }
         public object GetMinSerialNoByCust(string custCode)
         {
@@ -21,7 +21,7 @@ namespace Com.Sorting.Repository
             where batchid = '{0}' and custcode = @custCode ", IdHelper.BatchId);
 
             return SqlHelperFactory.GetHelper().ExecuteScalar(sql,
-                new IDataParameter[] { new SqlParameter("@custCode", custCode ?? string.Empty) });
+                new SqlParameter("@custCode", custCode ?? string.Empty));
         }
 
         public bool UpdateResumeOrder(int serialNo, int packageNo)
@@ -46,7 +46,7 @@ namespace Com.Sorting.Repository
                         select masid from sort_packagedet where batchid = '{0}' and serialNo = @serialNo
                     )  and batchid = '{0}' ", IdHelper.BatchId);
             return SqlHelperFactory.GetHelper().ExecuteScalar(sql,
-                new IDataParameter[] { new SqlParameter("@serialNo", serialNo ?? string.Empty) });
+                new SqlParameter("@serialNo", serialNo ?? string.Empty));
         }
 
         public bool UpdateResumeFinishOrder(int serialNo, int packageNo)

@@ -24,13 +24,13 @@ namespace Com.Sorting.Repository
             var sql = string.Format(@"update sort_tag set state = {0} where id = @id", state);
 
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql,
-                new IDataParameter[] { new SqlParameter("@id", id ?? string.Empty) }) > 0;
+                new SqlParameter("@id", id ?? string.Empty)) > 0;
         }
 
         public bool UpdateTagPrint(int serialNo, int state)
         {
             var sql = string.Format(@"update sort_tag set state = {2} 
-                         where batchId = '{0}' and serialNo <= {1} and state = {3}", IdHelper.BatchId, serialNo, state, 2);
+                         where batchId = '{0}' and serialNo <= {1} and state = {3}", IdHelper.BatchId, serialNo, state, (int)EmTagState.Sorted);
 
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql) > 0;
         }
@@ -38,7 +38,7 @@ namespace Com.Sorting.Repository
         public bool UpdateTagOutFinish(int serialNo)
         {
             var sql = string.Format(@"update sort_tag set state = {0} 
-                         where batchId = '{1}' and serialNo <= {2} ", 2, IdHelper.BatchId, serialNo);
+                         where batchId = '{1}' and serialNo <= {2} ", (int)EmTagState.Sorted, IdHelper.BatchId, serialNo);
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql) > 0;
         }
     }
