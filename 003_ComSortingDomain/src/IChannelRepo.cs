@@ -8,8 +8,8 @@ namespace Com.Sorting.Domain
     public interface IChannelRepo
     {
         /// <summary>
-        /// There are two list methods: get is documented as returning every channel, while GetList
-        /// makes no such promise.
+        /// There are two list methods: GetListWithProductName is documented as returning every
+        /// channel, while GetList makes no such promise.
         /// </summary>
         List<channel> GetList();
 
@@ -17,7 +17,7 @@ namespace Com.Sorting.Domain
         /// 获取所有货道信息
         /// </summary>
         /// <returns></returns>
-        List<channel> get();
+        List<channel> GetListWithProductName();
 
         /// <summary>
         /// 根据货道获取当前总件数

@@ -29,7 +29,7 @@ namespace Com.Sorting.Domain
         /// 获取是否存在状态的记录
         /// </summary>
         /// <returns></returns>
-        deviceRecord GetExitFaultRecord(string deviceName,string statusCode);
+        deviceRecord GetExistFaultRecord(string deviceName,string statusCode);
 
         /// <summary>
         /// 设置故障为已经恢复

@@ -17,7 +17,7 @@ namespace Com.Sorting.Domain
         /// <summary>
         /// Takes a sortProgress, which counts both SKU lines and pieces for each path.
         /// </summary>
-        bool addSortProgress(sortProgress gress);
+        bool addSortProgress(sortProgress progress);
 
     }
 }

@@ -48,7 +48,7 @@ namespace Com.Sorting.DeviceHander
                 {
                     // Whether an open record exists for this device and status decides between
                     // adding and closing.
-                    var recordInfo = repo.GetExitFaultRecord(fault.DeviceName, fault.StatusCode);
+                    var recordInfo = repo.GetExistFaultRecord(fault.DeviceName, fault.StatusCode);
                     //状态打开
                     if (fault.Status)
                     {

@@ -14,7 +14,7 @@ namespace Com.Sorting.DeviceHander
             var repo = AutofacHelper.Create<IChannelRepo>();
             // With stock, totals are current qty and the repo's unsorted count; otherwise entry
             // qty, and unsorted is entry minus sorted, e.g. 100 - 30 = 70.
-            var channels = repo.get().Select(x => new
+            var channels = repo.GetListWithProductName().Select(x => new
             {
                 ChannelCode = x.channelCode,
                 ProductCode = x.productCode,

@@ -169,7 +169,7 @@ namespace Com.Sorting.Service
                 // Ordering by Code keeps the LED address given to each channel stable across
                 // restarts.
                 var channelDevices = SortDevice.Instance.AllDevices.Where((x) => x is ChannelDevice).Select((x) => x as ChannelDevice).OrderBy((x) => x.Code);
-                var channelInfos = dal.get();
+                var channelInfos = dal.GetListWithProductName();
                 // With no stored channel data, no channel gets an LED IP either.
                 if (channelInfos == null) return;
                 int index = 151;

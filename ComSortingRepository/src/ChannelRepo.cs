@@ -42,7 +42,7 @@ namespace Com.Sorting.Repository
         /// <summary>
         /// 获取烟仓扩展带商品名称，LED名称
         /// </summary>
-        public List<channel> get()
+        public List<channel> GetListWithProductName()
         {
             // This list is not cached, so every call queries. Here entryqty is entryqty + stockQty
             // (for example 30 + 5 gives 35), so it differs from the GetList value. Names fall back

@@ -63,7 +63,7 @@ namespace Com.Sorting.Repository
         /// </summary>
         /// <param name="deviceName">设备名称</param>
         /// <param name="statusCode">状态编码，已发生未结束</param>
-        public deviceRecord GetExitFaultRecord(string deviceName, string statusCode)
+        public deviceRecord GetExistFaultRecord(string deviceName, string statusCode)
         {
             deviceRecord record = null;
             // Only an open record (started, not ended) in the current batch matches. Returns null
@@ -101,7 +101,7 @@ namespace Com.Sorting.Repository
                 (@id,@batchId,@deviceName,@deviceType,
                 @statusCode,@statusName,@isAffectInt,@statusType,@happenTm)";
             // endtm is left unset, so the record starts open. happentm is the insert time, not a
-            // field of record. batchId comes from record, so GetExitFaultRecord finds it only when
+            // field of record. batchId comes from record, so GetExistFaultRecord finds it only when
             // it equals the current IdHelper.BatchId.
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(strSql,
                 new SqlParameter("@id", record.id ?? string.Empty),

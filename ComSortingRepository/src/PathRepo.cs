@@ -71,16 +71,16 @@ namespace Com.Sorting.Repository
                 new SqlParameter("@pathCode", pathCode ?? string.Empty));
         }
 
-        public bool addSortProgress(sortProgress gress)
+        public bool addSortProgress(sortProgress progress)
         {
             string sql = string.Format(@"INSERT INTO io_sortprogress
                         (id,batchid,pathcode,qty,sortedqty,pathqty,pathsortedqty,createtime)
                         VALUES
                         ('{0}',@batchId,@pathCode,{1},{2},{3},{4},GETDATE())", Guid.NewGuid().ToString().Replace("-", ""),
-                        gress.qty, gress.sortedQty, gress.pathQty, gress.pathSortedQty);
+                        progress.qty, progress.sortedQty, progress.pathQty, progress.pathSortedQty);
             return SqlHelperFactory.GetHelper().ExecuteNonQuery(sql,
-                new SqlParameter("@batchId", gress.batchId ?? string.Empty),
-                new SqlParameter("@pathCode", gress.pathCode ?? string.Empty)) > 0;
+                new SqlParameter("@batchId", progress.batchId ?? string.Empty),
+                new SqlParameter("@pathCode", progress.pathCode ?? string.Empty)) > 0;
         }
 
     }
