@@ -164,7 +164,7 @@ namespace Com.Sorting.Tests
             EventBus.Instance.Publish(new EfficencyEvent { DeviceCode = "SD01" });
 
             var status = (SortStatusDevice)SortDevice.Instance.AllDevices.Single(x => x is SortStatusDevice);
-            Assert.Equal("60 50 10 17", $"{status.SortTm} {status.FaultTm} {status.PasultTm} {status.AvgEfficency}");
+            Assert.Equal("60 50 10 17", $"{status.SortTm} {status.FaultTm} {status.PauseTm} {status.AvgEfficency}");
             Assert.Equal("1 60 50 10 17", Line.Scalar("SELECT concat_ws(' ', state, sorttm, faulttm, pausetm, avgefficency) FROM sort_batch WHERE endtm IS NOT NULL"));
             Assert.Equal(0L, Line.Scalar("SELECT count(*) FROM sort_record WHERE endtm IS NULL"));
             Assert.True(SortStatusParam.IsCanCompleteSort);

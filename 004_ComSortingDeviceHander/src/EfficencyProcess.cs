@@ -84,7 +84,7 @@ namespace Com.Sorting.DeviceHander
                             device.FaultTm = Convert.ToInt32(CalculateFaultTm(faultRecords));
 
                             var pauseRecords = repo.GetPauseRecord();
-                            device.PasultTm = Convert.ToInt32(CalculateFaultTm(pauseRecords));
+                            device.PauseTm = Convert.ToInt32(CalculateFaultTm(pauseRecords));
 
                             var dyjWaitRecords = repo.GetDyjWaitRecord();
                             // Holds minutes, not a quantity, from the same overlap-merging sum.
@@ -94,9 +94,9 @@ namespace Com.Sorting.DeviceHander
                             // minutes. For example, 3000 sorted in 130 minutes with 10 paused
                             // gives 3000 / (120 / 60) = 1500. It is skipped unless more than one
                             // minute remains, which keeps the divisor above zero.
-                            if (device.SortTm - device.PasultTm>1)
+                            if (device.SortTm - device.PauseTm>1)
                             {
-                                device.AvgEfficency = Convert.ToInt32(device.SortedQty / ((device.SortTm - device.PasultTm) / 60.0));
+                                device.AvgEfficency = Convert.ToInt32(device.SortedQty / ((device.SortTm - device.PauseTm) / 60.0));
                             }
                             // Same rate, with the wait minutes taken off instead of pause minutes.
                             if (device.SortTm - outWaitQty > 1)
@@ -114,7 +114,7 @@ namespace Com.Sorting.DeviceHander
                             batch.sortEfficency = device.SortEfficency;
                             batch.endTm = DateTime.Now;
                             batch.sortTm = device.SortTm;
-                            batch.pauseTm = device.PasultTm;
+                            batch.pauseTm = device.PauseTm;
                             batch.faultTm = device.FaultTm;
 
                             ClearDeviceStatus();
@@ -142,7 +142,7 @@ namespace Com.Sorting.DeviceHander
                         device.AvgEfficency = 0;
                         device.SortEfficency = 0;
                         device.FaultTm = 0;
-                        device.PasultTm = 0;
+                        device.PauseTm = 0;
                         device.SortTm = 0;
                     }
                 }

@@ -60,13 +60,13 @@ namespace Com.Sorting.Service
                 if (device.FiledInfos.Any(x => x.Code == filedcode))
                 {
                     var filedinfo = device.FiledInfos.Where(x => x.Code == filedcode).First();
-                    vaule = filedinfo.Vaule;
+                    vaule = filedinfo.Value;
                     isShow = filedinfo.Status;
                 }
                 else if (device.StatusInfos.Any(x => x.Code == filedcode))
                 {
                     var statusInfo = device.StatusInfos.Where(x => x.Code == filedcode).First();
-                    vaule = statusInfo.Vaule;
+                    vaule = statusInfo.Value;
                     isShow = statusInfo.Status;
                 }
                 else if (device.DbFiledInfos.Any(x => x.Code == filedcode))
@@ -90,11 +90,11 @@ namespace Com.Sorting.Service
                 var device = SortDevice.Instance.AllDevices.Where(x => x.Code == devicecode).First();
                 if (device.FiledInfos.Any(x => x.Code == filedcode))
                 {
-                    vaule = device.FiledInfos.Where(x => x.Code == filedcode).First().Vaule;
+                    vaule = device.FiledInfos.Where(x => x.Code == filedcode).First().Value;
                 }
                 else if (device.StatusInfos.Any(x => x.Code == filedcode))
                 {
-                    vaule = device.StatusInfos.Where(x => x.Code == filedcode).First().Vaule;
+                    vaule = device.StatusInfos.Where(x => x.Code == filedcode).First().Value;
                 }
                 else if (device.DbFiledInfos.Any(x => x.Code == filedcode))
                 {
@@ -113,7 +113,7 @@ namespace Com.Sorting.Service
             if (device != null)
             {
                 var filedinfo = device.FiledInfos.FirstOrDefault(x => x.Code == filedcode);
-                if (filedinfo != null && filedinfo.Vaule > 0)
+                if (filedinfo != null && filedinfo.Value > 0)
                 {
                     if (sb.Length >= 2)
                     {

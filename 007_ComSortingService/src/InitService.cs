@@ -122,7 +122,7 @@ namespace Com.Sorting.Service
                     sortDevice.AllDevices = null;
                 }
                 sortDevice.AllDevices = XmlHelper.GetXmlBusInfos<BaseDevice>(sysParam.FileParam.DeviceConfigBus);
-                sortDevice.QueryIntrval = SysParam.PlcQueryInterval;
+                sortDevice.QueryInterval = SysParam.PlcQueryInterval;
 
                 // The steps below fill the freshly loaded device list, so they must follow the
                 // reload. Any exception thrown here leaves IsCanQuery false and polling not

@@ -118,13 +118,13 @@ namespace Com.Sorting.Device
 
         #endregion
 
-        protected override void DoDeviceSpaiclQuery()
+        protected override void DoDeviceSpecialQuery()
         {
             if (IsNeedSend)
             { 
-                // The flag is set by DoStatusSpaicl during the status step of this same pass. Only
+                // The flag is set by DoStatusSpecial during the status step of this same pass. Only
                 // a pass with a recorded status change gets here, once per such pass.
-                if (IsNeedSend && isSendLedOpreate)
+                if (isSendLedOperate)
                 {
                     //组装事件参数
                     ModbusLedEvent evt = new ModbusLedEvent
@@ -148,18 +148,18 @@ namespace Com.Sorting.Device
 
                     // Cleared after building, so the next build waits for another recorded status
                     // change.
-                    isSendLedOpreate = false;
+                    isSendLedOperate = false;
 
                     EventBus.Instance.Publish(evt);
                 }
             }
         }
 
-        private Boolean isSendLedOpreate=false;
-        protected override void DoStatusSpaicl(StatusDescribe s)
+        private Boolean isSendLedOperate=false;
+        protected override void DoStatusSpecial(StatusDescribe s)
         {
             // Called only when a recorded status changes, in either direction.
-            isSendLedOpreate = true;
+            isSendLedOperate = true;
         }
     }
 }

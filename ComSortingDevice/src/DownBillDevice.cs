@@ -37,7 +37,7 @@ namespace Com.Sorting.Device
         /// <summary>
         /// Sp业务执行
         /// </summary>
-        protected override void DoDeviceSpaiclQuery()
+        protected override void DoDeviceSpecialQuery()
         {
             // Published every pass whether or not the values changed. Flags count only when
             // exactly 1, so 2 reads as false.
@@ -68,7 +68,7 @@ namespace Com.Sorting.Device
         /// <summary>
         /// Sp业务执行
         /// </summary>
-        protected override void DoDeviceSpaiclQuery()
+        protected override void DoDeviceSpecialQuery()
         {
             // Same event as the plain abnormal lane plus PickTagBeltFinishNo, which stays 0 in
             // AbnormalDownBillDevice events.

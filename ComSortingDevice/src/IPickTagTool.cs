@@ -17,6 +17,6 @@ namespace Com.Sorting.Device
         /// </summary>
         /// <param name="controlid"></param>
         /// <param name="addr"></param>
-        void SumitLight(int controlid, int addr);
+        void SubmitLight(int controlid, int addr);
     }
 }

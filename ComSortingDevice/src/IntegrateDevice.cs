@@ -27,7 +27,7 @@ namespace Com.Sorting.Device
         /// <summary>
         /// 查询间隔时间（单位:毫秒）
         /// </summary>
-        protected Int32 queryIntrval = 200;
+        protected Int32 queryInterval = 200;
 
         /// <summary>
         /// 是否允许查询
@@ -49,11 +49,11 @@ namespace Com.Sorting.Device
         /// <summary>
         /// 查询间隔时间（单位:毫秒）
         /// </summary>
-        public Int32 QueryIntrval
+        public Int32 QueryInterval
         {
             set
             {
-                queryIntrval = value;
+                queryInterval = value;
             }
         }
 
@@ -89,7 +89,7 @@ namespace Com.Sorting.Device
         /// <summary>
         /// 执行业务
         /// </summary>
-        protected virtual void DoBussiness() { }
+        protected virtual void DoBusiness() { }
 
 
         /// <summary>

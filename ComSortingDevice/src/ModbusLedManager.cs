@@ -50,7 +50,7 @@ namespace Com.Sorting.Device
         private const string RightNoSortQtyAddress = "6";
 
 
-        private Dictionary<string,ModbusTcpNet> _clinetMap;
+        private Dictionary<string,ModbusTcpNet> _clientMap;
 
         private static ModbusLedManager _instance = null;
         public static ModbusLedManager Instance
@@ -66,7 +66,7 @@ namespace Com.Sorting.Device
 
         public ModbusLedManager()
         {
-            this._clinetMap = new Dictionary<string, ModbusTcpNet>();
+            this._clientMap = new Dictionary<string, ModbusTcpNet>();
         }
         public void Connect(string ip)
         {
@@ -74,12 +74,12 @@ namespace Com.Sorting.Device
             {
                 // Reconnecting to a known IP closes and removes the old client first, so the Add
                 // below does not throw on a duplicate key. Errors from closing are ignored.
-                if (_clinetMap.ContainsKey(ip))
+                if (_clientMap.ContainsKey(ip))
                 {
                     try
                     {
-                        _clinetMap[ip].ConnectClose();
-                        _clinetMap.Remove(ip);
+                        _clientMap[ip].ConnectClose();
+                        _clientMap.Remove(ip);
                     }
                     catch
                     {
@@ -106,7 +106,7 @@ namespace Com.Sorting.Device
                 }
                 // The client is stored even when the connect failed, so later sends use it rather
                 // than logging that no connection exists.
-                this._clinetMap.Add(ip, client);
+                this._clientMap.Add(ip, client);
 
             }
             catch (Exception ex)
@@ -121,7 +121,7 @@ namespace Com.Sorting.Device
         {
             try
             {
-                if (!_clinetMap.ContainsKey(info.Ip))
+                if (!_clientMap.ContainsKey(info.Ip))
                 {
                     LogHelper.Error($"Modbus:{info.Ip},数据：{info.ToString()}，发送失败，未建立连接");
                     return;
@@ -130,8 +130,8 @@ namespace Com.Sorting.Device
                 // A negative quantity skips its write, and its slot starts true. The other slots
                 // start false, so a Pos other than 0 or 1 writes nothing and is logged as failed.
                 bool[] allisSuccess = new bool[] { false, false, info.TotalQty < 0, info.NoSortQty < 0 };
-                var client = _clinetMap[info.Ip];
-                if (info.Pos == 1)
+                var client = _clientMap[info.Ip];
+                if (info.Pos == (int)EmChannelPos.Left)
                 {
                     allisSuccess[0] = this.SendWrite(client, LeftProductAddress, info.ProductName);
                     allisSuccess[1] = this.SendWrite(client, LeftChannelNoAddress, info.ChannelNo);
@@ -147,7 +147,7 @@ namespace Com.Sorting.Device
                     }
                 }
 
-                if (info.Pos == 0)
+                if (info.Pos == (int)EmChannelPos.Right)
                 {
                     allisSuccess[0] = this.SendWrite(client, RightProductAddress, info.ProductName);
                     allisSuccess[1] = this.SendWrite(client, RightChannelNoAddress, info.ChannelNo);

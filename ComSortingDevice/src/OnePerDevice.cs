@@ -74,7 +74,7 @@ namespace Com.Sorting.Device
         /// <summary>
         /// Sp业务执行
         /// </summary>
-        protected override void DoDeviceSpaiclQuery()
+        protected override void DoDeviceSpecialQuery()
         {
             // Publishes once per new positive order number; lastOnePerOrder starts at 0, so the
             // first positive value fires. A drop to 0 is ignored and keeps the old number, so

@@ -20,7 +20,7 @@ namespace Com.Sorting.Device
         [PlcFiled]
         public Int32 PackageFinishNo { get; set; }
 
-        protected override void DoDeviceSpaiclQuery()
+        protected override void DoDeviceSpecialQuery()
         {
             // Published on every query pass, changed or not. Only a flag of exactly 1 means
             // packing is allowed.

@@ -20,17 +20,17 @@ namespace Com.Sorting.Device
         {
             CommonDeviceQuery();
 
-            DoDeviceSpaiclQuery();
+            DoDeviceSpecialQuery();
         }
 
         /// <summary>
         /// 最后执行入口
         /// </summary>
-        protected virtual void DoDeviceSpaiclQuery()
+        protected virtual void DoDeviceSpecialQuery()
         {}
 
 
-        protected virtual void DoStatusSpaicl(StatusDescribe s) 
+        protected virtual void DoStatusSpecial(StatusDescribe s) 
         {  }
 
         #endregion
@@ -78,12 +78,12 @@ namespace Com.Sorting.Device
                     {
                         Int32[] data = this.PlcDatas.Where(x => x.ItemName.Equals(filed.PlcItemName)).First().Data;
                         //计算字段值
-                        filed.Vaule = data[filed.Index];
+                        filed.Value = data[filed.Index];
 
                         // The target property must accept an Int32. Otherwise SetValue throws and
                         // only this field is logged.
                         var pi = this.GetType().GetProperty(filed.Name);
-                        if (pi != null && pi != null)
+                        if (pi != null)
                         {
                             //批量字段赋值
                             pi.SetValue(this, data[filed.Index]);
@@ -117,7 +117,7 @@ namespace Com.Sorting.Device
                             Int32[] data = PlcDatas.Where(x => x.ItemName.Equals(s.PlcItemName)).First().Data;
 
                             //计算字段值
-                            s.Vaule = data[s.Index];
+                            s.Value = data[s.Index];
 
                             // Only recorded statuses raise events, and only on change. LastStatus
                             // starts false, so a status already true on the first pass fires once.
@@ -139,7 +139,7 @@ namespace Com.Sorting.Device
                                 });
 
                                 //库口数据状态特殊逻辑
-                                DoStatusSpaicl(s);
+                                DoStatusSpecial(s);
                             }
                         }
                     }

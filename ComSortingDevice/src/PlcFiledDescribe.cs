@@ -35,7 +35,7 @@ namespace Com.Sorting.Device
         /// <summary>
         /// 值
         /// </summary>
-        public Int32 Vaule { get; set; }
+        public Int32 Value { get; set; }
 
         /// <summary>
         /// 是否有值
@@ -45,8 +45,8 @@ namespace Com.Sorting.Device
             get 
             {
                 // Only positive readings count as set; zero and negative values report false.
-                // Vaule holds the element at Index within the matching PLC item's data.
-                return Vaule > 0;
+                // Value holds the element at Index within the matching PLC item's data.
+                return Value > 0;
             }
         }
     }

@@ -97,9 +97,9 @@ namespace Com.Sorting.Device
                     // Sleeps the full interval whenever the pass took less than it. With 200 ms
                     // and a 50 ms pass the cycle is about 250 ms, while a 250 ms pass gets no
                     // sleep.
-                    if (queryIntrval > 0 && span < queryIntrval)
+                    if (queryInterval > 0 && span < queryInterval)
                     {
-                        Thread.Sleep(queryIntrval);
+                        Thread.Sleep(queryInterval);
                     }
 
                     // Set only after the sleep, so QueryFinish stays false through the wait as

@@ -34,7 +34,7 @@ namespace Com.Sorting.Device
         /// <summary>
         /// 停止时间
         /// </summary>
-        public Int32 PasultTm { get; set; }
+        public Int32 PauseTm { get; set; }
 
         /// <summary>
         /// 分拣订单总数
@@ -64,7 +64,7 @@ namespace Com.Sorting.Device
                 }
                 // Percentage of SortedQty over SortQty, rounded to two decimals; 37 of 120 gives
                 // 37 / 1.2 = 30.83. A SortQty of zero or less returns 0 instead of dividing.
-                return Math.Round((double)SortedQty / (SortQty / 100.0), 2);
+                return Math.Round(SortedQty / (SortQty / 100.0), 2);
             }
         }
 
@@ -168,7 +168,7 @@ namespace Com.Sorting.Device
         {
             get
             {
-                return $"{ PasultTm} 分钟";
+                return $"{ PauseTm} 分钟";
             }
         }
 
@@ -201,7 +201,7 @@ namespace Com.Sorting.Device
         /// <summary>
         /// 执行业务
         /// </summary>
-        protected override void DoDeviceSpaiclQuery()
+        protected override void DoDeviceSpecialQuery()
         {
             //刷新效率
             if (DateTime.Now.Subtract(this.lastEffiencyTm).TotalSeconds >= this.EffiencyRefreshTime || isFirst)

@@ -104,14 +104,14 @@ namespace Com.Sorting.Device
             {
                 if (IsByte)
                 {
-                    // ByteIndex counts bits from 1. Vaule 6 (binary 110) with ByteIndex 2 gives (6
+                    // ByteIndex counts bits from 1. Value 6 (binary 110) with ByteIndex 2 gives (6
                     // >> 1) & 1 = 1, which is true; ByteIndex 1 gives false.
-                    return (((this.Vaule >> (ByteIndex - 1)) & 0x1) == 1);
+                    return (((this.Value >> (ByteIndex - 1)) & 0x1) == 1);
                 }
                 else
                 {
                     // In word mode any positive value is true, and zero or negative is false.
-                    return (this.Vaule > 0);
+                    return (this.Value > 0);
                 }
             }
         }
@@ -131,7 +131,7 @@ namespace Com.Sorting.Device
         /// <summary>
         /// 值
         /// </summary>
-        public Int32 Vaule { get; set; } = 0;
+        public Int32 Value { get; set; } = 0;
 
         /// <summary>
         /// 上次值
