@@ -20,12 +20,12 @@ namespace Com.Sorting.DeviceHander
             var device = SortDevice.Instance.AllDevices.Where(x => x.Code.Equals(evt.DeviceCode)).FirstOrDefault();
             if (device != null && device is RequestPlcDevice)
             {
-                var msg = device as RequestPlcDevice;
+                var requestDevice = device as RequestPlcDevice;
                 if (!evt.IsComplete)
                 {
-                    msg.ResetRequest();
+                    requestDevice.ResetRequest();
                 }
-                msg.IsCompleteRequest = evt.IsComplete;
+                requestDevice.IsCompleteRequest = evt.IsComplete;
             }
         }
 

@@ -37,7 +37,7 @@ namespace Com.Sorting.DeviceHander
             // Only orders on the sub lines this caller handles are kept; other sub lines under the
             // same serial number are ignored.
             List<orderMas> masList = repo.GetListBySerialNo(taskNo).FindAll(x => subLineList.Contains(x.subLineCode));
-            List<orderMas> masSplitList = masList.FindAll(x => x.state < 2);
+            List<orderMas> masSplitList = masList.FindAll(x => x.state < (int)EmOrderMasState.DownFinish);
             // State 1 means written to the PLC and 2 means down-shelf finished. A task is built
             // only when every order kept is still below 2; an empty list also returns null.
             if (masSplitList.Count == 0 || masList.Count != masSplitList.Count)
@@ -92,11 +92,11 @@ namespace Com.Sorting.DeviceHander
             var masList = repo.GetListBySerialNo(taskNo);
             // Only orders in state 1 move to 2. Rows not yet written, or already finished, are
             // left alone, so a repeated call changes nothing.
-            masList = masList.FindAll(x => subLineList.Contains(x.subLineCode)&&x.state==1);
+            masList = masList.FindAll(x => subLineList.Contains(x.subLineCode)&&x.state==(int)EmOrderMasState.WritePlc);
             if (masList.Count == 0) return;
             foreach (var mas in masList)
             {
-                repo.UpdateOrder(mas.id, 2);
+                repo.UpdateOrder(mas.id, (int)EmOrderMasState.DownFinish);
             }
         }
 
@@ -110,7 +110,7 @@ namespace Com.Sorting.DeviceHander
             foreach (DownTaskDetailVm vm in detailVms)
             {
                 // Every listed order is set to state 1, whatever its current state.
-                repo.UpdateOrder(vm.MasId, 1);
+                repo.UpdateOrder(vm.MasId, (int)EmOrderMasState.WritePlc);
             }
         }
 

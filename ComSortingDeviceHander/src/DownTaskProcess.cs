@@ -135,12 +135,12 @@ namespace Com.Sorting.DeviceHander
                 if (task.IsTagLine)
                 {
                     var countqty = _repo.GetTagScanedQty(vm.TaskNo);
-                    if (countqty < vm.ToatalQty)
+                    if (countqty < vm.TotalQty)
                     {
-                        LogHelper.Info(string.Format("特异型线，流水号：{0} 未全部扫码完毕。分拣总量：{1} 已扫码数量：{2}", vm.TaskNo, vm.ToatalQty, countqty));
+                        LogHelper.Info(string.Format("特异型线，流水号：{0} 未全部扫码完毕。分拣总量：{1} 已扫码数量：{2}", vm.TaskNo, vm.TotalQty, countqty));
                         return;
                     }
-                    plcModel.TotalQty = vm.ToatalQty;
+                    plcModel.TotalQty = vm.TotalQty;
                     isWritten = WritePlcData(1, SpAbnormalWriteTaskNo, new int[] { plcModel.TaskNo })
                         && WritePlcData(1, SpAbnormalWritePackageNo, new int[] { plcModel.PackageNo })
                         // Quantities are narrowed to short for the PLC word, so values above 32767 do
@@ -148,7 +148,7 @@ namespace Com.Sorting.DeviceHander
                         && WritePlcData(1, SpAbnormalWriteQty, new short[] { (short)plcModel.TotalQty })
                         && WritePlcData(1, SpAbnormalWriteToatalQty, new short[] { (short)plcModel.TotalQty })
                         // The finish flag is written last, after the data it refers to.
-                        && WritePlcData(1, SpAbnormalWriteFinishFlag, new short[] { (short)1 });
+                        && WritePlcData(1, SpAbnormalWriteFinishFlag, new short[] { 1 });
 
                 }
                 else
@@ -161,11 +161,7 @@ namespace Com.Sorting.DeviceHander
 
                     for (int i = 0; i < plcModel.SubLine2QtyArray.Length; i++)
                     {
-                        if (plcModel.SubLine2QtyArray[i] == 0)
-                        {
- 
-                        }
-                        else
+                        if (plcModel.SubLine2QtyArray[i] != 0)
                         {
                             if (i <= 59)
                             {
@@ -188,7 +184,7 @@ namespace Com.Sorting.DeviceHander
                         && WritePlcData(1, AbnormalWriteMergerQty, plcModel.MergerQtyArray)
                         // The exit number is written as a single zero.
                         && WritePlcData(1, AbnormalWriteExitNo, new short[1])
-                        && WritePlcData(1, AbnormalWriteFinishFlag, new short[] { (short)1 });
+                        && WritePlcData(1, AbnormalWriteFinishFlag, new short[] { 1 });
                 }
                 if (!isWritten)
                 {

@@ -43,7 +43,7 @@ namespace Com.Sorting.DeviceHander
         /// <summary>
         /// 当前任务中下架数量总和
         /// </summary>
-        public short ToatalQty
+        public short TotalQty
         {
             get
             {

@@ -87,8 +87,8 @@ namespace Com.Sorting.DeviceHander
                             device.PauseTm = Convert.ToInt32(CalculateFaultTm(pauseRecords));
 
                             var dyjWaitRecords = repo.GetDyjWaitRecord();
-                            // Holds minutes, not a quantity, from the same overlap-merging sum.
-                            var outWaitQty = Convert.ToInt32(CalculateFaultTm(dyjWaitRecords));
+                            // Minutes, from the same overlap-merging sum.
+                            var outWaitTm = Convert.ToInt32(CalculateFaultTm(dyjWaitRecords));
 
                             // Efficiency is items per hour over the sorting minutes less the pause
                             // minutes. For example, 3000 sorted in 130 minutes with 10 paused
@@ -99,9 +99,9 @@ namespace Com.Sorting.DeviceHander
                                 device.AvgEfficency = Convert.ToInt32(device.SortedQty / ((device.SortTm - device.PauseTm) / 60.0));
                             }
                             // Same rate, with the wait minutes taken off instead of pause minutes.
-                            if (device.SortTm - outWaitQty > 1)
+                            if (device.SortTm - outWaitTm > 1)
                             {
-                                device.SortEfficency = Convert.ToInt32(device.SortedQty / ((device.SortTm - outWaitQty) / 60.0));
+                                device.SortEfficency = Convert.ToInt32(device.SortedQty / ((device.SortTm - outWaitTm) / 60.0));
                             }
                         }
                         // The batch closes once the sorted count equals the total. Fault records

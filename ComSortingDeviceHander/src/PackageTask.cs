@@ -24,7 +24,7 @@ namespace Com.Sorting.DeviceHander
             var nextPackageNo = repo.GetNextPackageNo(finishNo);
             if (nextPackageNo == 0) { return null; }
             var masList = repo.GetListByPackageNo(nextPackageNo);
-            var masSplit = masList.FindAll(x => x.state < 2);
+            var masSplit = masList.FindAll(x => x.state < (int)EmPackageState.PackageFinish);
             // States are 0 not written, 1 written to the PLC, and 2 packaged. A package already
             // partly packaged is never resent.
             if (masSplit.Count == 0 || masList.Count != masSplit.Count)
@@ -72,9 +72,9 @@ namespace Com.Sorting.DeviceHander
         {
             IPackageRepo repo = AutofacHelper.Create<IPackageRepo>();
             var masList = repo.GetListByPackageNo(packageNo);
-            foreach (var mas in masList.FindAll(x => x.state == 1))
+            foreach (var mas in masList.FindAll(x => x.state == (int)EmPackageState.WritePlc))
             {
-                mas.state = 2;
+                mas.state = (int)EmPackageState.PackageFinish;
                 repo.UpdateState(mas);
             }
         }
@@ -89,7 +89,7 @@ namespace Com.Sorting.DeviceHander
             {
                 // Every id collected by GetCurPackageVm is set to state 1, the same ids later
                 // moved to 2 by UpdatePackaged.
-                repo.UpdateState(new PackageMas { id = item, state = 1 });
+                repo.UpdateState(new PackageMas { id = item, state = (int)EmPackageState.WritePlc });
             }
         }
     }

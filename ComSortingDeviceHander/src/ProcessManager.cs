@@ -73,7 +73,7 @@ namespace Com.Sorting.DeviceHander
                 if (downTask == null)
                 {
                     downTask = new DownTaskProcess();
-                    downTask.Register($"下单处理线程");
+                    downTask.Register("下单处理线程");
                 }
                 return downTask;
             }
@@ -89,7 +89,7 @@ namespace Com.Sorting.DeviceHander
                 if (efficency == null)
                 {
                     efficency = new EfficencyProcess();
-                    efficency.Register($"效率计算处理线程");
+                    efficency.Register("效率计算处理线程");
                 }
                 return efficency;
             }
@@ -105,7 +105,7 @@ namespace Com.Sorting.DeviceHander
                 if (uploadIms == null)
                 {
                     uploadIms = new UploadImsProcess();
-                    uploadIms.Register($"上传IMS信息处理线程");
+                    uploadIms.Register("上传IMS信息处理线程");
                 }
                 return uploadIms;
             }
@@ -121,7 +121,7 @@ namespace Com.Sorting.DeviceHander
                 if (faultRecord == null)
                 {
                     faultRecord = new FaultRecordProcess();
-                    faultRecord.Register($"设备状态记录线程");
+                    faultRecord.Register("设备状态记录线程");
                 }
                 return faultRecord;
             }
@@ -137,7 +137,7 @@ namespace Com.Sorting.DeviceHander
                 if (onePerOrder == null)
                 {
                     onePerOrder = new OnePerOrderProcess();
-                    onePerOrder.Register($"一号工程打码处理线程");
+                    onePerOrder.Register("一号工程打码处理线程");
                 }
                 return onePerOrder;
             }
@@ -153,7 +153,7 @@ namespace Com.Sorting.DeviceHander
                 if (package == null)
                 {
                     package = new PackageProcess();
-                    package.Register($"包装处理线程");
+                    package.Register("包装处理线程");
                 }
                 return package;
             }
@@ -169,7 +169,7 @@ namespace Com.Sorting.DeviceHander
                 if (stripedLed == null)
                 {
                     stripedLed = new StripedLedProcess();
-                    stripedLed.Register($"条屏发送线程");
+                    stripedLed.Register("条屏发送线程");
                 }
                 return stripedLed;
             }

@@ -10,7 +10,6 @@ namespace Com.Sorting.DeviceHander
     {
         public void CheckSend(bool isHaveStock = false)
         {
-            var _sysParamRepo = AutofacHelper.Create<ISysParamRepo>();
             var repo = AutofacHelper.Create<IChannelRepo>();
             // With stock, totals are current qty and the repo's unsorted count; otherwise entry
             // qty, and unsorted is entry minus sorted, e.g. 100 - 30 = 70.

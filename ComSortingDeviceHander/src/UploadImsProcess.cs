@@ -188,13 +188,13 @@ namespace Com.Sorting.DeviceHander
         {
             try
             {
-                var bulder = new StringBuilder();
-                bulder.Append("sort/upload/fault");
+                var builder = new StringBuilder();
+                builder.Append("sort/upload/fault");
                 // All fault fields are formatted with their default string form into one query
                 // string.
-                bulder.AppendFormat("?id={0}&batchId={1}&deviceName={2}&deviceType={3}&statusCode={4}&statusName={5}&statusType={6}&isAffectInt={7}&happenTm={8}&endTm={9} ",
+                builder.AppendFormat("?id={0}&batchId={1}&deviceName={2}&deviceType={3}&statusCode={4}&statusName={5}&statusType={6}&isAffectInt={7}&happenTm={8}&endTm={9} ",
                          evt.id, evt.batchId, evt.deviceName, evt.deviceType, evt.statusCode, evt.statusName, evt.statusType, evt.isAffectInt, evt.happenTm, evt.endTm);
-                var response = ServiceFactory.Get<object>(bulder.ToString());
+                var response = ServiceFactory.Get<object>(builder.ToString());
                 if (response.code != 200)
                 {
                     Trace.Write(response.message, "error");
@@ -214,13 +214,13 @@ namespace Com.Sorting.DeviceHander
         {
             try
             {
-                var bulder = new StringBuilder();
-                bulder.Append("sort/upload/sortProcess");
+                var builder = new StringBuilder();
+                builder.Append("sort/upload/sortProcess");
                 // Progress fields are formatted with their default string form, the same way as
                 // fault records.
-                bulder.AppendFormat("?batchId={0}&sortedQty={1}&sortedTime={2}&avgEfficiency={3}&sortedProcess={4} ",
+                builder.AppendFormat("?batchId={0}&sortedQty={1}&sortedTime={2}&avgEfficiency={3}&sortedProcess={4} ",
                          evt.batchId, evt.sortedQty, evt.sortedTime, evt.avgEfficiency, evt.sortedProcess);
-                var response = ServiceFactory.Get<object>(bulder.ToString());
+                var response = ServiceFactory.Get<object>(builder.ToString());
                 if (response.code != 200)
                 {
                     Trace.Write(response.message, "error");
