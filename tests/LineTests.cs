@@ -32,8 +32,8 @@ namespace Com.Sorting.Tests
             Assert.All(Line.OrderStates().Values, x => Assert.Equal((int)EmOrderMasState.Print, x));
             Assert.Equal(4L, Line.Scalar("SELECT count(*) FROM sort_packagemas WHERE state = 2"));
             // The figures are copied from the device's properties after the flag is set.
-            Line.WaitFor(() => "14".Equals(device.GetDescribeVaule("SD01", "已分拣")), "14 sorted");
-            Line.WaitFor(() => "100%".Equals(device.GetDescribeVaule("SD01", "分拣进度")), "100% progress");
+            Line.WaitFor(() => "14".Equals(device.GetDescribeValue("SD01", "已分拣")), "14 sorted");
+            Line.WaitFor(() => "100%".Equals(device.GetDescribeValue("SD01", "分拣进度")), "100% progress");
 
             device.CompleteSort();
             Assert.Equal(9, Line.Scalar("SELECT state FROM sort_batch"));
@@ -194,7 +194,7 @@ namespace Com.Sorting.Tests
         public void PauseAndResumeRecordThePause()
         {
             Line.Device.StartSort();
-            Line.Device.PasueSort();
+            Line.Device.PauseSort();
             Assert.True(SortStatusParam.IsPauseSort);
             Assert.Equal(1L, Line.Scalar("SELECT count(*) FROM sort_record WHERE statuscode = '9002' AND statustype = 3 AND endtm IS NULL"));
 

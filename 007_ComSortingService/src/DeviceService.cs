@@ -47,7 +47,7 @@ namespace Com.Sorting.Service
         /// <param name="devicecode"></param>
         /// <param name="filedcode"></param>
         /// <returns></returns>
-        public object GetDescribeVaule(string devicecode, string filedcode, ref bool isShow)
+        public object GetDescribeValue(string devicecode, string filedcode, ref bool isShow)
         {
             // When the device or field is missing, the result is a fresh object and isShow stays
             // false. The lookup order is FiledInfos, StatusInfos, then DbFiledInfos, and the first
@@ -82,7 +82,7 @@ namespace Com.Sorting.Service
         /// <summary>
         /// This does the same lookup and fallback as the overload above, without the show flag.
         /// </summary>
-        public object GetDescribeVaule(string devicecode, string filedcode)
+        public object GetDescribeValue(string devicecode, string filedcode)
         {
             object vaule = new object();
             if (SortDevice.Instance.AllDevices.Any(x => x.Code == devicecode))
@@ -302,7 +302,7 @@ namespace Com.Sorting.Service
         /// <summary>
         /// 暂停分拣
         /// </summary>
-        public void PasueSort()
+        public void PauseSort()
         {
             var orderRepo = AutofacHelper.Create<IOrderRepo>();
             SortStatusParam.IsPauseSort = true;

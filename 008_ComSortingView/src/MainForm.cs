@@ -30,7 +30,7 @@ namespace Com.Sorting.View
             var buttons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
             AddButton(buttons, "下载数据", Download);
             AddButton(buttons, "开始分拣", deviceService.StartSort);
-            AddButton(buttons, "暂停分拣", deviceService.PasueSort);
+            AddButton(buttons, "暂停分拣", deviceService.PauseSort);
             AddButton(buttons, "恢复分拣", deviceService.ResumeSort);
             btnComplete = AddButton(buttons, "完成分拣", () => deviceService.CompleteSort());
             AddButton(buttons, "清除分拣", deviceService.ClearSort);
@@ -67,7 +67,7 @@ namespace Com.Sorting.View
                 var device = SortDevice.Instance.AllDevices?.FirstOrDefault(x => x is SortStatusDevice);
                 if (device != null)
                 {
-                    text += Environment.NewLine + string.Join("  ", device.DbFiledInfos.Select(x => $"{x.Code}：{deviceService.GetDescribeVaule(device.Code, x.Code)}"));
+                    text += Environment.NewLine + string.Join("  ", device.DbFiledInfos.Select(x => $"{x.Code}：{deviceService.GetDescribeValue(device.Code, x.Code)}"));
                 }
                 lblStatus.Text = text;
                 btnComplete.Enabled = SortStatusParam.IsCanCompleteSort;

@@ -3,7 +3,7 @@ using Com.Common;
 namespace Com.Sorting.IService
 {
     /// <summary>
-    /// Controls the sorting equipment. Devices are addressed by a string code in GetDescribeVaule
+    /// Controls the sorting equipment. Devices are addressed by a string code in GetDescribeValue
     /// and GetOrderInfo, and by an int PLC index in GetPlcData and OtherDeviceOperate.
     /// </summary>
     public interface IDeviceService
@@ -15,14 +15,14 @@ namespace Com.Sorting.IService
         /// <param name="filedcode"></param>
         /// <param name="isShow"></param>
         /// <returns></returns>
-        object GetDescribeVaule(string devicecode, string filedcode, ref bool isShow);
+        object GetDescribeValue(string devicecode, string filedcode, ref bool isShow);
         /// <summary>
         /// 获取状态描述值
         /// </summary>
         /// <param name="devicecode"></param>
         /// <param name="filedcode"></param>
         /// <returns></returns>
-        object GetDescribeVaule(string devicecode, string filedcode);
+        object GetDescribeValue(string devicecode, string filedcode);
         /// <summary>
         /// 设置分拣状态,1,分拣中，2：分拣已完成，3：分拣暂停
         /// </summary>
@@ -60,9 +60,9 @@ namespace Com.Sorting.IService
         /// <summary>
         /// 分拣暂停
         /// </summary>
-        void PasueSort();
+        void PauseSort();
         /// <summary>
-        /// Counterpart of PasueSort, separate from ResumeStartSort.
+        /// Counterpart of PauseSort, separate from ResumeStartSort.
         /// </summary>
         void ResumeSort();
         /// <summary>
