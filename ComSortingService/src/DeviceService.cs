@@ -33,7 +33,7 @@ namespace Com.Sorting.Service
         /// <summary>
         /// This value is in seconds.
         /// </summary>
-        private const double Reconnet_Time = 30;//连接失败多久重新连接
+        private const double ReconnectTime = 30;//连接失败多久重新连接
     
         public DeviceService()
         {
@@ -52,7 +52,7 @@ namespace Com.Sorting.Service
             // When the device or field is missing, the result is a fresh object and isShow stays
             // false. The lookup order is FiledInfos, StatusInfos, then DbFiledInfos, and the first
             // list that has the code wins.
-            object vaule = new object();
+            object value = new object();
             isShow = false;
             if (SortDevice.Instance.AllDevices.Any(x => x.Code == devicecode))
             {
@@ -60,23 +60,23 @@ namespace Com.Sorting.Service
                 if (device.FiledInfos.Any(x => x.Code == filedcode))
                 {
                     var filedinfo = device.FiledInfos.Where(x => x.Code == filedcode).First();
-                    vaule = filedinfo.Value;
+                    value = filedinfo.Value;
                     isShow = filedinfo.Status;
                 }
                 else if (device.StatusInfos.Any(x => x.Code == filedcode))
                 {
                     var statusInfo = device.StatusInfos.Where(x => x.Code == filedcode).First();
-                    vaule = statusInfo.Value;
+                    value = statusInfo.Value;
                     isShow = statusInfo.Status;
                 }
                 else if (device.DbFiledInfos.Any(x => x.Code == filedcode))
                 {
                     var filedinfo = device.DbFiledInfos.Where(x => x.Code == filedcode).First();
-                    vaule = filedinfo.Value;
+                    value = filedinfo.Value;
                     isShow = filedinfo.Status;
                 }
             }
-            return vaule;
+            return value;
         }
 
         /// <summary>
@@ -84,29 +84,28 @@ namespace Com.Sorting.Service
         /// </summary>
         public object GetDescribeValue(string devicecode, string filedcode)
         {
-            object vaule = new object();
+            object value = new object();
             if (SortDevice.Instance.AllDevices.Any(x => x.Code == devicecode))
             {
                 var device = SortDevice.Instance.AllDevices.Where(x => x.Code == devicecode).First();
                 if (device.FiledInfos.Any(x => x.Code == filedcode))
                 {
-                    vaule = device.FiledInfos.Where(x => x.Code == filedcode).First().Value;
+                    value = device.FiledInfos.Where(x => x.Code == filedcode).First().Value;
                 }
                 else if (device.StatusInfos.Any(x => x.Code == filedcode))
                 {
-                    vaule = device.StatusInfos.Where(x => x.Code == filedcode).First().Value;
+                    value = device.StatusInfos.Where(x => x.Code == filedcode).First().Value;
                 }
                 else if (device.DbFiledInfos.Any(x => x.Code == filedcode))
                 {
-                    vaule = device.DbFiledInfos.Where(x => x.Code == filedcode).First().Value;
+                    value = device.DbFiledInfos.Where(x => x.Code == filedcode).First().Value;
                 }
             }
-            return vaule;
+            return value;
         }
 
         public string GetOrderInfo(string devicecode, string filedcode)
         {
-            var order = AutofacHelper.Create<IOrderRepo>();
             var sb = new StringBuilder();
             sb.Append("无");
             var device = SortDevice.Instance.AllDevices.FirstOrDefault(x => x.Code == devicecode);
@@ -148,7 +147,7 @@ namespace Com.Sorting.Service
                 // than 30 seconds of failure have passed, then every 30 seconds. The stamp is
                 // never cleared when the link comes back, so after a later drop a reconnect can
                 // fire on the very first failed check.
-                if(DateTime.Now.Subtract(Convert.ToDateTime(lastDisConnectTime)).TotalSeconds > Reconnet_Time)
+                if(DateTime.Now.Subtract(Convert.ToDateTime(lastDisConnectTime)).TotalSeconds > ReconnectTime)
                 {
                     lastDisConnectTime = DateTime.Now;
                     plcTool.ReConnectOpcUa(SysParam.PlcIndex);
@@ -162,7 +161,7 @@ namespace Com.Sorting.Service
                 {
                     lastDisConnectTime_Package = DateTime.Now;
                 }
-                if (DateTime.Now.Subtract(Convert.ToDateTime(lastDisConnectTime_Package)).TotalSeconds > Reconnet_Time)
+                if (DateTime.Now.Subtract(Convert.ToDateTime(lastDisConnectTime_Package)).TotalSeconds > ReconnectTime)
                 {
                     lastDisConnectTime_Package = DateTime.Now;
                     plcTool.ReConnectOpcUa(SysParam.PlcIndex_Package);
@@ -179,7 +178,7 @@ namespace Com.Sorting.Service
                 return;
             }
             //设置批次状态，批次状态为3，分拣中
-            SortStatusParam.IsStartSort = batch.state == 3;
+            SortStatusParam.IsStartSort = batch.state == (int)EmBatchState.Sorting;
         }
    
         /// <summary>
@@ -201,7 +200,7 @@ namespace Com.Sorting.Service
             var batch = batchrepo.Get();
             // Only a batch in state 1 (waiting to sort) may start. This return comes before
             // querying is re-enabled at the end, so querying stays off.
-            if (batch == null || batch.state != 1)
+            if (batch == null || batch.state != (int)EmBatchState.WaitSort)
             {
                 LogHelper.Info($"当前批次状态为:{batch?.state},不处于等待分拣状态");
                 return;
@@ -261,7 +260,7 @@ namespace Com.Sorting.Service
                     return;
                 }
                 // State 9 marks the batch as finished sorting, and 3 marks it as sorting.
-                batch.state = 9; //分拣完成
+                batch.state = (int)EmBatchState.Finish; //分拣完成
                 batchrepo.UpdateEndSort(batch);
                 SortStatusParam.IsStartSort = false; 
                 CheckChannelInfo(true);
@@ -304,7 +303,6 @@ namespace Com.Sorting.Service
         /// </summary>
         public void PauseSort()
         {
-            var orderRepo = AutofacHelper.Create<IOrderRepo>();
             SortStatusParam.IsPauseSort = true;
             // Pause and resume publish the same status code 9002. Status true means paused and
             // false means resumed.
@@ -316,7 +314,7 @@ namespace Com.Sorting.Service
                 DeviceType = "主线",
                 StatusName = "暂停/恢复分拣",
                 IsAffectInt = 0,
-                StatusTypeInt = 3,
+                StatusTypeInt = (int)StatusType.PasueSort,
                 Status = true
             });
         }
@@ -335,7 +333,7 @@ namespace Com.Sorting.Service
                 DeviceType = "主线",
                 StatusName = "暂停/恢复分拣",
                 IsAffectInt = 0,
-                StatusTypeInt = 3,
+                StatusTypeInt = (int)StatusType.PasueSort,
                 Status = false
             });
         }

@@ -81,17 +81,17 @@ namespace Com.Sorting.Service
                             & downPackageDet(batchId);
                     })
                 };
-                var rseult = new bool[tasks.Length];
+                var result = new bool[tasks.Length];
                 // Task.WaitAll waits for all three and throws an AggregateException if a task
                 // faulted. The catch below rethrows it, so callers see the wrapped exception
                 // rather than the inner one.
                 Task.WaitAll(tasks);
-                rseult[0] = tasks[0].Result;
-                rseult[1] = tasks[1].Result;
-                rseult[2] = tasks[2].Result;
+                result[0] = tasks[0].Result;
+                result[1] = tasks[1].Result;
+                result[2] = tasks[2].Result;
                 // All three tasks must report true. Otherwise the partial data for this batch is
                 // removed and an exception is thrown, so the method never returns false.
-                var flag = rseult.All(x => x);
+                var flag = result.All(x => x);
                 if (!flag)
                 {
                     // This removes whatever rows the successful steps already wrote, so the next

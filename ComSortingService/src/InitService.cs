@@ -154,10 +154,10 @@ namespace Com.Sorting.Service
             {
                 // First() throws when no SortStatusDevice is configured; the caller's catch then
                 // skips the remaining init steps.
-                var pathInfo = SortDevice.Instance.AllDevices.Where((x) => x is SortStatusDevice).First() as SortStatusDevice;
-                pathInfo.PathName = path.pathName;
-                pathInfo.PathSortedQty = dal.getSortedQty(path.pathCode);
-                pathInfo.PathSortQty = path.qty;
+                var statusDevice = SortDevice.Instance.AllDevices.Where((x) => x is SortStatusDevice).First() as SortStatusDevice;
+                statusDevice.PathName = path.pathName;
+                statusDevice.PathSortedQty = dal.getSortedQty(path.pathCode);
+                statusDevice.PathSortQty = path.qty;
             }
         }
 
@@ -174,25 +174,25 @@ namespace Com.Sorting.Service
                 if (channelInfos == null) return;
                 int index = 151;
                 int num = 1;
-                foreach (var cheDe in channelDevices)
+                foreach (var channelDevice in channelDevices)
                 {
                     // Channels without stored data keep their defaults but still receive an IP
                     // below.
-                    if (channelInfos.Where((x) => x.channelCode == cheDe.Code).Any())
+                    if (channelInfos.Where((x) => x.channelCode == channelDevice.Code).Any())
                     {
-                        var channelInfo = channelInfos.Where((x) => x.channelCode.Equals(cheDe.Code)).First();
-                        cheDe.ProductName = channelInfo.productName;
-                        cheDe.ProductCode = channelInfo.productCode;
-                        cheDe.LedProductName = channelInfo.ledProductName;
-                        cheDe.NoSortQty = dal.GetNoSortQty(channelInfo.channelCode);
-                        cheDe.SortQty = channelInfo.entryQty;
+                        var channelInfo = channelInfos.Where((x) => x.channelCode.Equals(channelDevice.Code)).First();
+                        channelDevice.ProductName = channelInfo.productName;
+                        channelDevice.ProductCode = channelInfo.productCode;
+                        channelDevice.LedProductName = channelInfo.ledProductName;
+                        channelDevice.NoSortQty = dal.GetNoSortQty(channelInfo.channelCode);
+                        channelDevice.SortQty = channelInfo.entryQty;
 
-                        cheDe.SetDbFiledData();
+                        channelDevice.SetDbFiledData();
                     }
                     // Two channels share each display: the suffix starts at 151 and goes up after
                     // every second channel, so channels 1–2 get 151 and 3–4 get 152. LedStartIp is
                     // joined as text, so it must end just before the suffix.
-                    cheDe.IP = string.Format("{0}{1}", SysParam.LedStartIp, index);
+                    channelDevice.IP = string.Format("{0}{1}", SysParam.LedStartIp, index);
                     if (num % 2 == 0) index += 1;
                     num ++;
                 }

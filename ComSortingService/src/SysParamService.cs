@@ -59,9 +59,9 @@ namespace Com.Sorting.Service
         public bool UpdateSpeechParam(SpeechParamVM param)
         {
             var dal = AutofacHelper.Create<ISysParamRepo>();
-            var opcUaInfo = CommonHelper.ConvertSingleObject<SpeechParam>(param);
+            var speechParam = CommonHelper.ConvertSingleObject<SpeechParam>(param);
 
-            return dal.UpdateSpeechParam(opcUaInfo);
+            return dal.UpdateSpeechParam(speechParam);
 
         }
     }
