@@ -14,7 +14,7 @@ case ${2:-sim} in
 esac
 bash stubs/setup.sh
 dotnet build ComSorting.sln -v q -nologo
-out=008_ComSortingView/bin/Debug/net48
+out=ComSortingView/bin/Debug/net48
 sed -i -E "s#(key=\"RunMode\" value=\")[^\"]*#\1$mode#; s#(key=\"Com.Sorting.Device.IPlcTool, ComSortingDevice\" value=\")[^\"]*#\1$tool#" $out/ComSortingView.exe.config
 ims=$(grep -o 'key="ImsUrl" value="[^"]*"' $out/ComSortingView.exe.config | cut -d'"' -f4)
 mono stubs/ImsStub/bin/Debug/net48/ImsStub.exe "$ims" &
