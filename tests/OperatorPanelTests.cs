@@ -146,7 +146,7 @@ namespace Com.Sorting.Tests
 
             public bool SaveRows(DataRow[] rows)
             {
-                return UpdateSate(rows);
+                return UpdateState(rows);
             }
         }
     }

@@ -10,7 +10,7 @@ using System.Windows.Forms;
 namespace Com.Sorting.View
 {
     /// <summary>
-    /// Base for grid views. Derived classes override Query and UpdateSate to reload and persist
+    /// Base for grid views. Derived classes override Query and UpdateState to reload and persist
     /// rows.
     /// </summary>
     public class BaseQueryControl : UserControl
@@ -27,7 +27,7 @@ namespace Com.Sorting.View
         /// </summary>
         /// <param name="rows"></param>
         /// <returns></returns>
-        protected virtual bool UpdateSate(DataRow[] rows)
+        protected virtual bool UpdateState(DataRow[] rows)
         {
             // With this default, Save always rejects the edits and reports failure.
             return false;
@@ -69,7 +69,7 @@ namespace Com.Sorting.View
                         // The default button is No, so pressing Enter cancels.
                         if (MessageBox.Show(string.Format("您正在进行修改订单标志的操作，受影响的记录有 {0} 行。您确定要进行修改吗？\r\n【是】确认修改，【否】取消", num), "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.Yes)
                         {
-                            if (UpdateSate(rows))
+                            if (UpdateState(rows))
                             {
                                 // Without this, the same rows would be reported as modified on the
                                 // next save.

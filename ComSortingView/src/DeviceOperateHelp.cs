@@ -145,7 +145,7 @@ namespace Com.Sorting.View
             }
         }
 
-        public bool IsVaild
+        public bool IsValid
         {
             get
             {
@@ -399,9 +399,9 @@ namespace Com.Sorting.View
                     {
                         var node = treeNodes.First(x => x.Code == nodeCode);
                         ControlDescrible control = node.ControlDescribles.First(x => x.Name == btn.Name);
-                        // For buttons, IsVaild also decides whether a confirmation dialog is shown
+                        // For buttons, IsValid also decides whether a confirmation dialog is shown
                         // first.
-                        if (control.IsVaild)
+                        if (control.IsValid)
                         {
                             if (MessageBox.Show(string.Format("请确定是否执行【{0}】操作", box.Text), "提示", MessageBoxButtons.YesNo, MessageBoxIcon.Question) !=
                            DialogResult.Yes)
@@ -448,7 +448,7 @@ namespace Com.Sorting.View
             try
             {
                 // A failed check leaves its prompt in msg and writes nothing.
-                if (VildControl(node,group))
+                if (ValidControl(node,group))
                 {
                     var deviceService = AutofacHelper.Create<IDeviceService>();
                     // The current data is read first, so indexes not listed in DataDescribles are
@@ -484,10 +484,10 @@ namespace Com.Sorting.View
             }
         }
 
-        void DoOther(string nodeName, TreeNodeDescrible node,GroupBox group)
+        void DoOther(string buttonName, TreeNodeDescrible node,GroupBox group)
         {
             // Dispatch uses the button Name from the config. Names not listed here do nothing.
-            switch (nodeName)
+            switch (buttonName)
             {
                 case "btnCanFinishSort":
                     DoCanFinishSort( node, group);
@@ -556,13 +556,13 @@ namespace Com.Sorting.View
         }
 
         /// <summary>
-        /// Only controls flagged IsVaild are checked. A control that is missing counts as empty,
+        /// Only controls flagged IsValid are checked. A control that is missing counts as empty,
         /// and the check stops at the first failure.
         /// </summary>
-        bool VildControl(TreeNodeDescrible node,GroupBox group)
+        bool ValidControl(TreeNodeDescrible node,GroupBox group)
         {
-            bool isvaild = true;
-            var controls = node.ControlDescribles.Where(x => x.IsVaild);
+            bool isValid = true;
+            var controls = node.ControlDescribles.Where(x => x.IsValid);
             if (controls.Any())
             {
                 foreach (var item in controls)
@@ -570,30 +570,30 @@ namespace Com.Sorting.View
                     var con = FindControl(group.Controls, item.Name);
                     if (con == null || string.IsNullOrEmpty(con.Text))
                     {
-                        isvaild = false;
+                        isValid = false;
                         msg = string.Format("请输入【{0}】", item.VaildText);
                         break;
                     }
                 }
             }
-            return isvaild;
+            return isValid;
         }
 
         /// <summary>
         /// Searches direct children only and returns the first name match, or null.
         /// </summary>
-        Control FindControl(Control.ControlCollection Controls, string controlname)
+        Control FindControl(Control.ControlCollection controls, string controlname)
         {
-            Control contorl = null;
-            foreach (Control item in Controls)
+            Control control = null;
+            foreach (Control item in controls)
             {
                 if (item.Name == controlname)
                 {
-                    contorl = item;
+                    control = item;
                     break;
                 }
             }
-            return contorl;
+            return control;
         }
 
         /// <summary>

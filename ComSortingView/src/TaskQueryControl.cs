@@ -92,7 +92,7 @@ namespace Com.Sorting.View
             }
         }
 
-        protected override bool UpdateSate(DataRow[] rows)
+        protected override bool UpdateState(DataRow[] rows)
         {
             return update(rows);
         }
