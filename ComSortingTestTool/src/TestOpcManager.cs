@@ -147,14 +147,14 @@ namespace Com.Sorting.TestTool
         /// 集包入格下架
         /// </summary>
         /// <param name="itemName"></param>
-        /// <param name="downFinishNo"></param>
-        private void DoPackage(string itemName, short downFinishNo)
+        /// <param name="packageNo"></param>
+        private void DoPackage(string itemName, short packageNo)
         {
             //反馈已接收集包号数据项
             PlcItemParam receivedItem = this.OpcItems.Find(x => x.ItemName.Equals("PackageReceivedPackageNo"));
             if (receivedItem == null) return;
 
-            receivedItem.Data[0] = downFinishNo;
+            receivedItem.Data[0] = packageNo;
         }
     }
 }
